@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class UsePlayerSkillEvent : GameEvent {
+	public const string Name = "USE_PLAYER_SKILL_EVT";
+	public SkillType skillType;
+	public float duration;
+
+	public UsePlayerSkillEvent (SkillType skillType, float duration = 0f) : base (Name)
+	{
+		this.skillType = skillType;
+		this.duration = duration;
+	}
+}
