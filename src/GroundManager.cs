@@ -349,6 +349,7 @@ public class GroundManager : MonoBehaviour
         endGround.nextGround = newMapGround;
 
         endGround = newMapGround;
+        CheckCameraState();
     }
 
     /// <summary>

@@ -1,0 +1,6 @@
+/// <summary>
+/// Saved ACTIVITY_TYPE; no activity is named yet.
+/// </summary>
+public enum ActivityType
+{
+}

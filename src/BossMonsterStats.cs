@@ -1,0 +1,11 @@
+public enum BossMonsterStats
+{
+    无,
+    出场,
+    待机,
+    追踪目标,
+    攻击,
+    受伤,
+    死亡,
+    回收资源
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Keys of the saved game values; GE_IsGuide is 105, the value MonsterControl casts.
+/// </summary>
+public enum G_DataType
+{
+    LEVEL,
+    ACTIVITY_TYPE,
+    GAME_MODE,
+    TestGun,
+    GetPickup,
+    CompareMonster,
+    MSG_REMOVE,
+    GE_IsGuide = 105
+}

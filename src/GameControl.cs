@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// The start of the game scene: joins the managers in order and sets the game running. The mode
+/// and level come from the saved game.
+/// </summary>
+public class GameControl : MonoBehaviour
+{
+    public static GameControl Instance;
+
+    public bool isLevelMode = false;
+    public int levelID = 1;
+
+    void Awake()
+    {
+        Instance = this;
+        isLevelMode = PlayerPrefs.GetInt("LevelMode", 0) == 1;
+        levelID = PlayerPrefs.GetInt("LevelID", 1);
+    }
+
+    void Start()
+    {
+        if (isLevelMode)
+            GroundManager.Instance.InitLevelModel(levelID);
+        AssetManager.Instance.LoadAsset(OnAssetLoaded);
+    }
+
+    void OnAssetLoaded()
+    {
+        SpawnManager.Instance.Initialize(OnSpawnLoaded);
+    }
+
+    void OnSpawnLoaded()
+    {
+        GroundManager.Instance.Initialize();
+        SkillManager.Instance.Initialize();
+        ActivityManager.Instance.Initialize();
+        if (isLevelMode)
+            LevelModelManager.Instance.Initialize();
+        if (LTUIInterface.instance != null)
+            LTUIInterface.instance.RegisterGameInterface(new RowingUIGameInterface());
+        Master.GameState = GameState.Running;
+    }
+}

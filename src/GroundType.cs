@@ -1,0 +1,8 @@
+public enum GroundType
+{
+    Tutorial,
+    Normal,
+    Boss,
+    PetBoss,
+    Rainbow
+}

@@ -1,0 +1,12 @@
+public enum LevelType
+{
+    GetPickup,
+    GetObstacle,
+    GetProp,
+    RunDistance,
+    RunTime,
+    KillMonster,
+    KillBoss,
+    CatchNPC,
+    CatchRide
+}

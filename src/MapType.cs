@@ -1,0 +1,7 @@
+public enum MapType
+{
+    Normal,
+    Special,
+    FORK,
+    AirSlope
+}

@@ -1,0 +1,5 @@
+public enum MonsterAttakType
+{
+    近战,
+    远程
+}

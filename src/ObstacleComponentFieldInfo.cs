@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// An obstacle of an obstacle plan, saved by ObstacleGroup.
+/// </summary>
+[System.Serializable]
+public class ObstacleComponentFieldInfo
+{
+    public int obstacleID;
+    public Vector3 localPosition;
+    public Quaternion localRotation = Quaternion.identity;
+    public Vector3 localScale = Vector3.one;
+    public float showRate = 1;
+    [System.NonSerialized]
+    public bool isSpawned = false;
+    [System.NonSerialized]
+    public bool isHide = false;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Role.Player
+{
+    /// <summary>
+    /// Receives the animation events raised on the player's Animator object.
+    /// </summary>
+    public class PlayerAnimationEventReceiver : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,204 @@
+using UnityEngine;
+
+/// <summary>
+/// The player: runs along the track at characterState.speed, keeps its lane, and turns buffered
+/// swipes into lane changes, jumps and rolls.
+/// </summary>
+public class PlayerControl : CharacterControl
+{
+    public static PlayerControl Instance;
+
+    public CharacterState characterState = new CharacterState();
+    public PlayerAttackCtrl attackCtrl;
+    public PlayerContainer playerContainer;
+    public bool isUseAttribute = false;
+    public PlayerAttribute playerAttribute = new PlayerAttribute();
+    public PlayerInput playerInput = new PlayerInput();
+    public AnimatorControl playerAnimCtrl;
+    [HideInInspector]
+    public Transform trans;
+    /// <summary>
+    /// Distance between the middles of two lanes.
+    /// </summary>
+    public float roadWidth = 4f;
+    public float startSpeed = 20f;
+    public float laneChangeSpeed = 25f;
+    public float jumpSpeed = 12f;
+    public float gravity = 30f;
+    public float rollTime = 0.8f;
+
+    private float speed;
+    private float height = 0;
+    private float verticalSpeed = 0;
+    private bool isJumping = false;
+    private float rollTimer = 0;
+
+    /// <summary>
+    /// The speed of the road the player is on; setting it sets characterState.speed.
+    /// </summary>
+    public float currentSpeed
+    {
+        get { return speed; }
+        set
+        {
+            speed = value;
+            characterState.speed = value;
+        }
+    }
+
+    void Awake()
+    {
+        Instance = this;
+        trans = transform;
+        if (playerAnimCtrl == null)
+            playerAnimCtrl = GetComponent<AnimatorControl>();
+        if (attackCtrl == null)
+            attackCtrl = GetComponent<PlayerAttackCtrl>();
+        if (playerContainer == null)
+            playerContainer = GetComponentInChildren<PlayerContainer>();
+        currentSpeed = startSpeed;
+        GameEventDispatcher.addEventListener(CharacterStateChangeEvent.Name, OnStateChange);
+        GameEventDispatcher.addEventListener(AnimatorEvent.Name, OnAnimatorEvent);
+        GameEventDispatcher.addEventListener(CharacterGetPropEvent.Name, OnGetProp);
+    }
+
+    void OnDestroy()
+    {
+        GameEventDispatcher.removeEventListener(CharacterStateChangeEvent.Name, OnStateChange);
+        GameEventDispatcher.removeEventListener(AnimatorEvent.Name, OnAnimatorEvent);
+        GameEventDispatcher.removeEventListener(CharacterGetPropEvent.Name, OnGetProp);
+    }
+
+    void Update()
+    {
+        if (Master.GameState != GameState.Running || character.isDead)
+            return;
+        float dt = Time.deltaTime;
+        character.isReverse = GroundManager.Instance.isReverse;
+        playerInput.Update();
+        HandleInput();
+        Vector3 lastPosition = trans.position;
+        Move(dt);
+        float distance = (trans.position - lastPosition).magnitude;
+        DynamicData.RunDistance += distance;
+        DynamicData.RunScore += distance;
+        DynamicData.RunTime += dt;
+    }
+
+    /// <summary>
+    /// Lane changes are taken at once; a jump or roll waits in the buffer while one is under way.
+    /// </summary>
+    void HandleInput()
+    {
+        if (rollTimer > 0)
+            rollTimer -= Time.deltaTime;
+        while (playerInput.HasSwipe)
+        {
+            PlayerInput.Swipe swipe = playerInput.Peek();
+            if ((swipe == PlayerInput.Swipe.Up || swipe == PlayerInput.Swipe.Down) && (isJumping || rollTimer > 0))
+                return;
+            playerInput.Take();
+            switch (swipe)
+            {
+                case PlayerInput.Swipe.Left:
+                    if (character.trackId > -1)
+                    {
+                        character.trackId--;
+                        playerAnimCtrl.playTurnLeft();
+                    }
+                    break;
+                case PlayerInput.Swipe.Right:
+                    if (character.trackId < 1)
+                    {
+                        character.trackId++;
+                        playerAnimCtrl.playTurnRight();
+                    }
+                    break;
+                case PlayerInput.Swipe.Up:
+                    isJumping = true;
+                    verticalSpeed = jumpSpeed;
+                    playerAnimCtrl.playJump();
+                    break;
+                case PlayerInput.Swipe.Down:
+                    rollTimer = rollTime;
+                    playerAnimCtrl.playRoll();
+                    break;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Moves along the segment GroundManager finds under the player, sliding sideways toward the
+    /// lane's middle and keeping the jump height above the track.
+    /// </summary>
+    void Move(float dt)
+    {
+        TrackInfo trackInfo = GroundManager.Instance.GetMoveDirection(trans.position, this);
+        Vector3 dir = trackInfo.direct.normalized;
+        if (dir == Vector3.zero)
+            return;
+        Vector3 up = trackInfo.normal == Vector3.zero ? Vector3.up : trackInfo.normal.normalized;
+        Vector3 right = Vector3.Cross(up, dir).normalized;
+        Vector3 rel = trans.position - trackInfo.start;
+        float along = Vector3.Dot(rel, dir) + characterState.speed * dt;
+        float side = Mathf.MoveTowards(Vector3.Dot(rel, right), character.trackId * roadWidth, laneChangeSpeed * dt);
+        if (isJumping)
+        {
+            verticalSpeed -= gravity * dt;
+            height += verticalSpeed * dt;
+            if (height <= 0)
+            {
+                height = 0;
+                isJumping = false;
+                playerAnimCtrl.playFallToGround();
+            }
+        }
+        trans.position = trackInfo.start + dir * along + right * side + up * height;
+        trans.rotation = Quaternion.LookRotation(dir, up);
+    }
+
+    public void ResetPosition(Vector3 position)
+    {
+        trans.position = position;
+        height = 0;
+        verticalSpeed = 0;
+        isJumping = false;
+    }
+
+    void OnStateChange(object sender, GameEvent evt)
+    {
+        CharacterStateChangeEvent e = (CharacterStateChangeEvent)evt;
+        if (e.characterStateType == CharacterStateType.Running)
+            playerAnimCtrl.ResetRun();
+    }
+
+    void OnAnimatorEvent(object sender, GameEvent evt)
+    {
+        AnimatorEvent e = (AnimatorEvent)evt;
+        switch (e.eventType)
+        {
+            case AnimatorEventType.Mission_Success:
+                playerAnimCtrl.playMissionSuccess(e.param);
+                break;
+            case AnimatorEventType.Mission_Failed:
+                playerAnimCtrl.playMissionFailed(e.param);
+                break;
+            case AnimatorEventType.Role_Idle:
+                playerAnimCtrl.playSelectRoleAni(e.param);
+                break;
+            case AnimatorEventType.Need_Pet:
+                playerAnimCtrl.playNeedPet();
+                break;
+        }
+    }
+
+    void OnGetProp(object sender, GameEvent evt)
+    {
+        DynamicData.UsePropTime++;
+    }
+
+    public void Resurrection()
+    {
+        throw new System.NotImplementedException();
+    }
+}

@@ -1,0 +1,8 @@
+public enum PropSpawnType
+{
+    PetItem,
+    weaponItem,
+    PushBox,
+    Flyer,
+    petBossFrag
+}

@@ -1,0 +1,5 @@
+public enum PropType
+{
+    Magnet,
+    Shield
+}

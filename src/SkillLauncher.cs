@@ -1,0 +1,5 @@
+public enum SkillLauncher
+{
+    NONE,
+    PLAYER
+}

@@ -1,0 +1,5 @@
+public enum SpawnOrientationMode
+{
+    NODE,
+    TANGENT
+}

@@ -1,0 +1,5 @@
+public enum StatisticsType
+{
+    无,
+    怪物
+}
