@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the chosen scene as the Unity player would load it, steps frames and prints
-/// what the game did. Usage: dotnet run --project example -- [endless] [frames]
+/// what the game did. Usage: dotnet run --project example -- [endless] [frames] [tutorial]
 /// </summary>
 public static class Program
 {
@@ -17,6 +17,8 @@ public static class Program
             frames = 900;
 
         Engine.Reset();
+        if (Array.IndexOf(args, "tutorial") >= 0)
+            PlayerPrefs.SetInt("Tutorial", 1);
         switch (scene)
         {
             case "endless":

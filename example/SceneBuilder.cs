@@ -13,7 +13,7 @@ public static partial class SceneBuilder
     public const float FrameTime = 1f / 30f;
 
     /// <summary>
-    /// The road layout lists of the endless scene: scene 1 runs roads 10, 11, 12 (12 turns right)
+    /// The road layout lists of the endless scene: scene 1 runs roads 10, 11, 12 (12 bends right)
     /// and switches to scene 2 (map 3); scene 2 runs 20, 21, 20 and switches back to scene 1.
     /// </summary>
     public static MapContentArr[] EndlessLayouts()
@@ -176,21 +176,26 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
-    /// 60 along +z, a right-angled turn, then 40 along +x.
+    /// 20 along +z, a right turn of radius 40 in 15 degree steps, then 20 along +x.
     /// </summary>
     public static Vector3[] TurnLine()
     {
-        return new Vector3[]
+        List<Vector3> points = new List<Vector3>();
+        points.Add(Vector3.zero);
+        for (int i = 0; i <= 6; i++)
         {
-            new Vector3(0, 0, 0), new Vector3(0, 0, 30), new Vector3(0, 0, 60),
-            new Vector3(20, 0, 60), new Vector3(40, 0, 60),
-        };
+            float angle = i * 15f * Mathf.PI / 180f;
+            points.Add(new Vector3(40 - 40 * Mathf.Cos(angle), 0, 20 + 40 * Mathf.Sin(angle)));
+        }
+        points.Add(new Vector3(60, 0, 60));
+        return points.ToArray();
     }
 
     /// <summary>
-    /// A road as the designer lays it out: Lines/Line1/PointN (each point facing along the road),
-    /// a box collider on the Ground layer under each segment, and an "Obstacles" folder; then the
-    /// editor's InitRoadLine and InitObstacleGroups.
+    /// A road as the designer lays it out: Lines/Line1/PointN (each point facing along the segment
+    /// that ends at it, the first along the first segment),
+    /// a box collider on the Ground layer under each segment, and an "Obstacles" folder with the
+    /// plan "1-plan"; then the editor's InitRoadLine and InitObstacleGroups.
     /// </summary>
     public static GameObject MakeRoadPrefab(string name, Vector3[] points)
     {
@@ -198,12 +203,12 @@ public static partial class SceneBuilder
         GameObject line = Child(Child(road, "Lines"), "Line1");
         for (int i = 0; i < points.Length; i++)
         {
-            Vector3 dir = i < points.Length - 1 ? points[i + 1] - points[i] : points[i] - points[i - 1];
             GameObject point = Child(line, "Point" + (i + 1));
             point.transform.localPosition = points[i];
-            point.transform.localRotation = Quaternion.LookRotation(dir);
+            point.transform.localRotation = Quaternion.LookRotation(i > 0 ? points[i] - points[i - 1] : points[1] - points[0]);
             if (i < points.Length - 1)
             {
+                Vector3 dir = points[i + 1] - points[i];
                 GameObject floor = Child(road, "Floor" + (i + 1));
                 floor.layer = LayerMask.NameToLayer("Ground");
                 floor.transform.localPosition = (points[i] + points[i + 1]) * 0.5f;
@@ -213,15 +218,17 @@ public static partial class SceneBuilder
                 box.size = new Vector3(2 * Ground.RoadWidth + 2, 1, dir.magnitude + 2 * Ground.RoadWidth);
             }
         }
-        GameObject obstacleFolder = Child(road, "Obstacles");
-        AddObstaclePlans(road, obstacleFolder);
+        GameObject plan = Child(Child(road, "Obstacles"), "1-plan");
+        ObstacleGroup group = plan.AddComponent<ObstacleGroup>();
+        group.obstacleInfoList = new ObstacleComponentFieldInfo[0];
+        group.propSpawnInfos = new PropSpawnInfo[0];
+        group.pickupSpawnGroupInfos = new PickupSpawnGroupInfo[0];
+        group.monsterInfoList = new MonsterFieldInfo[0];
+        AddObstaclePlan(name, group);
         Ground ground = road.AddComponent<Ground>();
         ground.moveSpeed = 20f;
         ground.InitRoadLine();
-        Obstacles obstacles = road.AddComponent<Obstacles>();
-        obstacles.obstacle = new GameObject[0];
-        if (obstacleFolder.transform.childCount > 0)
-            obstacles.InitObstacleGroups();
+        road.AddComponent<Obstacles>().InitObstacleGroups();
         return road;
     }
 
@@ -262,7 +269,7 @@ public static partial class SceneBuilder
         }
     }
 
-    static partial void AddObstaclePlans(GameObject road, GameObject obstacleFolder);
+    static partial void AddObstaclePlan(string roadName, ObstacleGroup group);
     static partial void AddManagers(GameObject managers);
     static partial void AddPlayerParts(GameObject player);
     static partial void AddSceneObjects();

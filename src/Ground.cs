@@ -309,10 +309,9 @@ public class Ground : MonoBehaviour {
     public bool MoveDirection(Vector3 pos, ref TrackInfo trackInfo, CharacterControl characterCtrl) {
         int i;
         if (characterCtrl.character.isReverse) {
-            startNodeId = trackNode.Length - 1;
             // Searches from the end back to index 1. An end segment uses a single quad, and the
             // others use the three points i, i-1 and i-2.
-            for (i = startNodeId; i > 0; i--) {
+            for (i = trackNode.Length - 1; i > 0; i--) {
                 //计算到单个管卡中来验证
                 if ((i == 1 && GroundUtil.IsPointInQuad(pos, trackNode[1], trackNode[0], RoadWidth))
                     || (i == trackNode.Length - 1 && GroundUtil.IsPointInQuad(pos, trackNode[i].position, trackNode[i - 1], RoadWidth))) {
@@ -326,10 +325,9 @@ public class Ground : MonoBehaviour {
                 }
             }
         } else {
-            startNodeId = 0;
             // Searches forward. Where both i and i+1 are break points, only the straight quad
             // i..i+1 is tested, so the corner is not smoothed.
-            for (i = startNodeId; i < trackNode.Length - 1; i++) {
+            for (i = 0; i < trackNode.Length - 1; i++) {
                 //计算到单个管卡中来验证
                 if ((i == 0 && GroundUtil.IsPointInQuad(pos, trackNode[0], trackNode[1], RoadWidth))
                     || (i == trackNode.Length - 2 && GroundUtil.IsPointInQuad(pos, trackNode[i].position, trackNode[i + 1], RoadWidth))) {

@@ -45,7 +45,9 @@ public class PoolTests : TestScene
     [Fact]
     public void EmptyRoadPoolFallsBackToResourcesAndReportsMissingRoads()
     {
-        Resources.Add("Scene1/Road_1_5", SceneBuilder.MakeRoadPrefab("Road_1_5", SceneBuilder.StraightLine(3)));
+        GameObject prefab = SceneBuilder.MakeRoadPrefab("Road_1_5", SceneBuilder.StraightLine(3));
+        prefab.GetComponent<Obstacles>().obstacle = new GameObject[0];
+        Resources.Add("Scene1/Road_1_5", prefab);
         AssetManager assets = NewAssetManager();
 
         GameObject road = assets.GetRoad(1, 5);
