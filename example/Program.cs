@@ -33,6 +33,31 @@ public static class Program
     }
 
     /// <summary>
+    /// The player's swipes in the endless run, by frame: a press, a drag of 100 pixels, a release.
+    /// </summary>
+    static readonly int[] swipeFrames = { 150, 270, 330, 450, 570 };
+    static readonly Vector3[] swipes = { Vector3.left, Vector3.right, Vector3.right, Vector3.up, Vector3.down };
+
+    static void PlaySwipes(int frame)
+    {
+        for (int i = 0; i < swipeFrames.Length; i++)
+        {
+            if (frame == swipeFrames[i])
+            {
+                Input.mousePosition = new Vector3(640, 360, 0);
+                Input.SetMouseButton(0, true);
+            }
+            else if (frame == swipeFrames[i] + 1)
+            {
+                Input.mousePosition = new Vector3(640, 360, 0) + swipes[i] * 100;
+                Console.WriteLine("[host] swipe " + swipes[i]);
+            }
+            else if (frame == swipeFrames[i] + 2)
+                Input.SetMouseButton(0, false);
+        }
+    }
+
+    /// <summary>
     /// Steps the endless run, printing each road added and a status line every second.
     /// </summary>
     static void RunEndless(int frames)
@@ -41,6 +66,7 @@ public static class Program
         int roadsAdded = 0;
         SceneBuilder.Run(frames, frame =>
         {
+            PlaySwipes(frame);
             GroundManager ground = GroundManager.Instance;
             if (ground.newMap != null && ground.newMap != lastRoad)
             {

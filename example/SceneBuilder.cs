@@ -5,10 +5,27 @@ using UnityEngine;
 /// The host's part of the game scene, as the Unity editor and player would give it: the prefabs
 /// that Resources and SpawnManager hand out, the scene's objects, and the saved game in
 /// PlayerPrefs. Blank placeholders stand in for art (clips, materials). Each area of the game adds
-/// its own prefabs and scene objects through the partial hooks below.
+/// its own prefabs and scene objects through its partial hooks (at the end of this file).
 /// </summary>
 public static partial class SceneBuilder
 {
+    /// <summary>
+    /// When an area's hook is called: Player and Managers while that object is still inactive
+    /// (its Awake runs after), Scene once the rest is built, before GameControl.
+    /// </summary>
+    public enum Stage { Player, Managers, Scene }
+
+    /// <summary>
+    /// The scene's main objects, handed to the hooks.
+    /// </summary>
+    public class SceneParts
+    {
+        public GameObject player;
+        public GameObject managers;
+        public GameObject ui;
+        public SpawnManager spawn;
+    }
+
     public const float RoadLength = 100f;
     public const float FrameTime = 1f / 30f;
 
@@ -64,19 +81,22 @@ public static partial class SceneBuilder
         Application.isEditor = false;
         MakeRoadPrefabs();
 
-        GameObject player = BuildPlayer(new Vector3(0, 0, 5));
+        SceneParts parts = new SceneParts();
+        parts.player = BuildPlayer(new Vector3(0, 0, 5), parts);
         GameObject grounds = new GameObject("Grounds");
         GameObject first = (GameObject)Object.Instantiate(Resources.Load("Scene1/Road_1_10"));
         first.name = "FirstGround";
         first.transform.parent = grounds.transform;
 
         GameObject managers = new GameObject("GroundManager");
+        parts.managers = managers;
         managers.SetActive(false);
         MapRandom mapRandom = managers.AddComponent<MapRandom>();
         mapRandom.mapContentArrList = EndlessLayouts();
         managers.AddComponent<GroundManager>();
         managers.AddComponent<AssetManager>();
         SpawnManager spawnManager = managers.AddComponent<SpawnManager>();
+        parts.spawn = spawnManager;
         spawnManager.pickups = new GameObject[] { MakeCoinPrefab() };
         spawnManager.prefabs = new GameObject[0];
         spawnManager.props = new GameObject[0];
@@ -88,7 +108,7 @@ public static partial class SceneBuilder
         managers.AddComponent<MonsterManager>();
         managers.AddComponent<AudioSource>();
         managers.AddComponent<MusicManager>();
-        AddManagers(managers);
+        AddAreas(Stage.Managers, parts);
         managers.SetActive(true);
 
         GameObject cameraObj = new GameObject("Main Camera");
@@ -97,11 +117,12 @@ public static partial class SceneBuilder
         cameraObj.AddComponent<CameraFollow>();
 
         GameObject ui = new GameObject("UI");
+        parts.ui = ui;
         ui.AddComponent<LTUIInterface>();
         ui.AddComponent<UIManager>();
         ui.AddComponent<UIActivityGamePanel>();
 
-        AddSceneObjects();
+        AddAreas(Stage.Scene, parts);
 
         // The designer's step before packaging: count the obstacles each layout needs.
         GameObject control = new GameObject("GameControl");
@@ -123,7 +144,7 @@ public static partial class SceneBuilder
         DynamicData.RunTime = 0;
     }
 
-    static GameObject BuildPlayer(Vector3 position)
+    static GameObject BuildPlayer(Vector3 position, SceneParts parts)
     {
         GameObject player = new GameObject("Player");
         player.SetActive(false);
@@ -143,7 +164,8 @@ public static partial class SceneBuilder
         player.AddComponent<PlayerControl>();
         GameObject container = Child(player, "PlayerContainer");
         container.AddComponent<PlayerContainer>();
-        AddPlayerParts(player);
+        parts.player = player;
+        AddAreas(Stage.Player, parts);
         player.SetActive(true);
         return player;
     }
@@ -224,7 +246,8 @@ public static partial class SceneBuilder
         group.propSpawnInfos = new PropSpawnInfo[0];
         group.pickupSpawnGroupInfos = new PickupSpawnGroupInfo[0];
         group.monsterInfoList = new MonsterFieldInfo[0];
-        AddObstaclePlan(name, group);
+        PlanObstacles(name, group);
+        PlanMonsters(name, group);
         Ground ground = road.AddComponent<Ground>();
         ground.moveSpeed = 20f;
         ground.InitRoadLine();
@@ -269,8 +292,21 @@ public static partial class SceneBuilder
         }
     }
 
-    static partial void AddObstaclePlan(string roadName, ObstacleGroup group);
-    static partial void AddManagers(GameObject managers);
-    static partial void AddPlayerParts(GameObject player);
-    static partial void AddSceneObjects();
+    static void AddAreas(Stage stage, SceneParts parts)
+    {
+        AddObstacles(stage, parts);
+        AddMonsters(stage, parts);
+        AddTurret(stage, parts);
+        AddSkills(stage, parts);
+        AddLevels(stage, parts);
+    }
+
+    // Each area's hooks, written in its own SceneBuilder.<Area>.cs.
+    static partial void PlanObstacles(string roadName, ObstacleGroup group);
+    static partial void PlanMonsters(string roadName, ObstacleGroup group);
+    static partial void AddObstacles(Stage stage, SceneParts parts);
+    static partial void AddMonsters(Stage stage, SceneParts parts);
+    static partial void AddTurret(Stage stage, SceneParts parts);
+    static partial void AddSkills(Stage stage, SceneParts parts);
+    static partial void AddLevels(Stage stage, SceneParts parts);
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The UI's handle on the game, and the game's calls on the UI.
+/// The UI's handle on the game (the registered UIInterface) and the game's calls on the UI; the
+/// UI keeps what the game shows it.
 /// </summary>
 public class LTUIInterface : MonoBehaviour
 {
@@ -10,6 +11,13 @@ public class LTUIInterface : MonoBehaviour
     public UIInterface gameInterface;
     public bool IsRoleTakeWeapon = false;
     public bool IsShowPushChest = false;
+
+    [HideInInspector]
+    public bool isGameEnd, isWin, isSkillBtnHidden, isCrossShown, isCrossLoading;
+    [HideInInspector]
+    public int endScore, coinUseInDaLuanDou, chestCount, pushChestCount, lastBulletDamage;
+    [HideInInspector]
+    public Vector3 crossPosition;
 
     void Awake()
     {
@@ -23,46 +31,59 @@ public class LTUIInterface : MonoBehaviour
 
     public void OnGameEnd(bool isWin, int score)
     {
-        throw new System.NotImplementedException();
+        isGameEnd = true;
+        this.isWin = isWin;
+        endScore = score;
+        Debug.Log("OnGameEnd win:" + isWin + " score:" + score);
     }
 
+    /// <summary>
+    /// The reward flies to the UI and the items are the player's.
+    /// </summary>
     public void ShowMonsterRewardAni(int itemId, int num, Vector3 position)
     {
-        throw new System.NotImplementedException();
+        ItemManager.instance.AddItem(itemId, num);
+        Debug.Log("Reward item " + itemId + " x" + num);
     }
 
-    public void SetCrossPosition(Vector3 position, bool isShow, bool isLock)
+    public void SetCrossPosition(Vector3 position, bool isLoading, bool isShow)
     {
-        throw new System.NotImplementedException();
+        crossPosition = position;
+        isCrossLoading = isLoading;
+        isCrossShown = isShow;
     }
 
     public void ShowBulletDamage(int damage, Vector3 position, bool isCrit, Transform target)
     {
-        throw new System.NotImplementedException();
+        lastBulletDamage = damage;
     }
 
+    /// <summary>
+    /// Opens the purchase panel; buying is the store's part, so nothing is granted here.
+    /// </summary>
     public void BuyMonsterModelCoin()
     {
-        throw new System.NotImplementedException();
+        if (UIManager.instance != null)
+            UIManager.instance.ShowPanel("BuyMonsterModelCoinPanel");
     }
 
     public void AddCoinUseInDaLuanDou(int num)
     {
-        throw new System.NotImplementedException();
+        coinUseInDaLuanDou += num;
     }
 
     public void HideAllSkillBtn()
     {
-        throw new System.NotImplementedException();
+        isSkillBtnHidden = true;
     }
 
     public void GenerateChest(Vector3 position)
     {
-        throw new System.NotImplementedException();
+        chestCount++;
     }
 
     public void GetPushChest()
     {
-        throw new System.NotImplementedException();
+        pushChestCount++;
     }
 }

@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The activity's game panel.
+/// The activity's game panel: shows which NPC the player caught.
 /// </summary>
 public class UIActivityGamePanel : MonoBehaviour
 {
     public static UIActivityGamePanel instance;
+
+    public int caughtNpcID = 0;
 
     void Awake()
     {
@@ -14,6 +16,6 @@ public class UIActivityGamePanel : MonoBehaviour
 
     public void ShowCatchUpRole(int npcID)
     {
-        throw new System.NotImplementedException();
+        caughtNpcID = npcID;
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Shows and hides the UI's panels by name.
@@ -7,6 +8,8 @@ public class UIManager : MonoBehaviour
 {
     public static UIManager instance;
 
+    public HashSet<string> shownPanels = new HashSet<string>();
+
     void Awake()
     {
         instance = this;
@@ -14,11 +17,11 @@ public class UIManager : MonoBehaviour
 
     public void ShowPanel(string panelName)
     {
-        throw new System.NotImplementedException();
+        shownPanels.Add(panelName);
     }
 
     public void HidePanel(string panelName, bool destroy)
     {
-        throw new System.NotImplementedException();
+        shownPanels.Remove(panelName);
     }
 }
