@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the chosen scene as the Unity player would load it, steps frames and prints
-/// what the game did. Usage: dotnet run --project example -- [endless] [frames] [tutorial]
+/// what the game did. Usage: dotnet run --project example -- [endless|preview] [frames] [tutorial]
 /// </summary>
 public static class Program
 {
@@ -23,11 +23,18 @@ public static class Program
         {
             case "endless":
                 PlayerPrefs.SetInt("LEVEL", 1);
+                // Turret shots cost batteries (item 2); the player holds 300.
+                PlayerPrefs.SetInt("TestGun", -2);
+                PlayerPrefs.SetInt("Item2", 300);
                 SceneBuilder.BuildEndless();
                 RunEndless(frames);
                 return 0;
+            case "preview":
+                SceneBuilder.BuildPreview();
+                SceneBuilder.RunPreview(frames);
+                return 0;
             default:
-                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless");
+                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless, preview");
                 return 1;
         }
     }
@@ -67,6 +74,7 @@ public static class Program
         SceneBuilder.Run(frames, frame =>
         {
             PlaySwipes(frame);
+            SceneBuilder.PlayTurret(frame);
             GroundManager ground = GroundManager.Instance;
             if (ground.newMap != null && ground.newMap != lastRoad)
             {

@@ -7,9 +7,52 @@ public class Bullet : MonoBehaviour
 {
     public float damage = 1;
     public float speed = 60f;
+    public float lifeTime = 2f;
 
+    private float lifeTimer;
+    private int enemyLayer;
+    private RaycastHit hit;
+
+    void Awake()
+    {
+        enemyLayer = (1 << LayerMask.NameToLayer("Obstacle")) | (1 << LayerMask.NameToLayer("Npc"));
+    }
+
+    /// <summary>
+    /// Faces the target, turned angle degrees about the vertical axis.
+    /// </summary>
     public void Init(Vector3 target, float angle)
     {
-        throw new System.NotImplementedException();
+        transform.rotation = Quaternion.LookRotation(target - transform.position) * Quaternion.Euler(0, angle, 0);
+        lifeTimer = lifeTime;
+    }
+
+    /// <summary>
+    /// Moves one step forward; an enemy on the way gets OnHurt(damage) and the bullet ends there.
+    /// </summary>
+    void Update()
+    {
+        float step = speed * Time.deltaTime;
+        if (Physics.Raycast(transform.position, transform.forward, out hit, step, enemyLayer))
+        {
+            hit.transform.SendMessageUpwards("OnHurt", damage, SendMessageOptions.DontRequireReceiver);
+            Recycle();
+            return;
+        }
+        transform.position += transform.forward * step;
+        lifeTimer -= Time.deltaTime;
+        if (lifeTimer <= 0)
+            Recycle();
+    }
+
+    /// <summary>
+    /// Back to the spawn pool; the preview scene has none, so its bullets are destroyed.
+    /// </summary>
+    void Recycle()
+    {
+        if (SpawnManager.Instance != null)
+            SpawnManager.Instance.AddObjectToPool(gameObject);
+        else
+            Destroy(gameObject);
     }
 }

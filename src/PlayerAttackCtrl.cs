@@ -11,10 +11,16 @@ public class PlayerAttackCtrl : MonoBehaviour
     public bool isShield = false;
     public DefenseTowerCtrl defenseTowerCtrl;
     public bool isShowSummonBtn = false;
+    public float shieldTime = 10f;
+    public float missileDamage = 50f;
+    public float bombDamage = 100f;
+
+    private int enemyLayer;
 
     void Awake()
     {
         Instance = this;
+        enemyLayer = (1 << LayerMask.NameToLayer("Obstacle")) | (1 << LayerMask.NameToLayer("Npc"));
     }
 
     public GameObject GetHpBar()
@@ -22,28 +28,55 @@ public class PlayerAttackCtrl : MonoBehaviour
         throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// Monsters' hits are blocked for shieldTime seconds.
+    /// </summary>
     public void UseSuperShield()
     {
-        throw new System.NotImplementedException();
+        isShield = true;
+        CancelInvoke("CloseShield");
+        Invoke("CloseShield", shieldTime);
     }
 
+    void CloseShield()
+    {
+        isShield = false;
+    }
+
+    /// <summary>
+    /// The enemy under the screen point takes missileDamage.
+    /// </summary>
     public void UseMissile(Vector3 screenPosition)
     {
-        throw new System.NotImplementedException();
+        RaycastHit hit;
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(screenPosition), out hit, 300, enemyLayer))
+            hit.transform.SendMessageUpwards("OnHurt", missileDamage, SendMessageOptions.DontRequireReceiver);
     }
 
+    /// <summary>
+    /// Every monster on the ground takes bombDamage.
+    /// </summary>
     public void UseSuperBomb()
     {
-        throw new System.NotImplementedException();
+        foreach (Transform monster in MonsterManager.Instance.monsters.ToArray())
+            monster.SendMessage("OnHurt", bombDamage, SendMessageOptions.DontRequireReceiver);
     }
 
+    /// <summary>
+    /// The ship's turret goes up to level; it never goes down.
+    /// </summary>
     public void UpgradeShipLevel(int level)
     {
-        throw new System.NotImplementedException();
+        ShipEmitter.Upgrade(level);
     }
 
     public void SetFireState(bool allow)
     {
-        throw new System.NotImplementedException();
+        ShipEmitter.isLockFire = !allow;
+    }
+
+    BulletEmitter ShipEmitter
+    {
+        get { return PlayerControl.Instance.playerContainer.bulletEmitter; }
     }
 }

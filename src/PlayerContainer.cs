@@ -7,15 +7,24 @@ public class PlayerContainer : MonoBehaviour
 {
     public int petId = -1;
     public PlayerModelController playerModelCtrl;
+    /// <summary>
+    /// The turret on the ship; its object is the ship, hidden until the player rides it.
+    /// </summary>
+    public BulletEmitter bulletEmitter;
 
     public void UpgradeRoleInGame()
     {
         throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// Shows the ship under the player and arms its turret at the saved ship level.
+    /// </summary>
     public void StartRideAirShip()
     {
-        throw new System.NotImplementedException();
+        bulletEmitter.gameObject.SetActive(true);
+        PlayerControl.Instance.playerAnimCtrl.playRideAirShip();
+        bulletEmitter.EnableEmitter(PlayerPrefs.GetInt("ShipLevel", 1));
     }
 
     public void CreatePet()

@@ -7,14 +7,19 @@ public class PlayerModelController : MonoBehaviour
 {
     public delegate void OnLevelCGEnd();
 
+    /// <summary>
+    /// The weapon in the role's hand, shown while it is taken out.
+    /// </summary>
+    public GameObject weapon;
+
     public void EquipWeapon()
     {
-        throw new System.NotImplementedException();
+        weapon.SetActive(true);
     }
 
     public void UnloadWeapon()
     {
-        throw new System.NotImplementedException();
+        weapon.SetActive(false);
     }
 
     public bool isPlayRunning()

@@ -14,8 +14,11 @@ public class RoleManager : MonoBehaviour
         instance = this;
     }
 
+    /// <summary>
+    /// A new copy of the role's model.
+    /// </summary>
     public GameObject getRoleModel(int roleId)
     {
-        throw new System.NotImplementedException();
+        return (GameObject)Instantiate(roleModels[roleId]);
     }
 }
