@@ -79,6 +79,8 @@ public static class Program
         });
         Console.WriteLine("[host] summary after " + frames + " frames: roads added " + roadsAdded + ", " + Status()
             + ", score " + DynamicData.RunScore.ToString("F0"));
+        Console.WriteLine("[host] obstacles shown " + HostTally.shown + ", put away " + HostTally.hidden
+            + ", props got " + DynamicData.UsePropTime + ", coins collected " + HostTally.coins);
     }
 
     public static string Status()

@@ -651,6 +651,7 @@ public class GroundManager : MonoBehaviour
             SceneID = AssetManager.Instance.SceneId;
         }
         RemoveNextGround();
+        endGround = curGround;
         AddNextRoad();
         MoveToRoadStart();
     }

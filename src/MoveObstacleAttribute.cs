@@ -9,30 +9,49 @@ public class MoveObstacleAttribute
     public bool needActive = false;
     public float ActiveDistance = 0;
     public float Speed = 5f;
+    /// <summary>
+    /// Local positions of the moving part: it starts at pointA and turns at each end.
+    /// </summary>
+    public Vector3 pointA;
+    public Vector3 pointB;
+
+    private Transform movableTrans;
+    private Vector3 target;
 
     public void Init(Transform self, Transform movableTrans)
     {
-        throw new System.NotImplementedException();
+        this.movableTrans = movableTrans;
     }
 
     public void Reset()
     {
-        throw new System.NotImplementedException();
+        movableTrans.localPosition = pointA;
+        target = pointB;
     }
 
     public void Update()
     {
-        throw new System.NotImplementedException();
+        movableTrans.localPosition = Vector3.MoveTowards(movableTrans.localPosition, target, Speed * Time.deltaTime);
+        if (movableTrans.localPosition == target)
+            target = target == pointB ? pointA : pointB;
     }
 
     public void Serialized(ObstacleComponentFieldInfo info)
     {
-        throw new System.NotImplementedException();
+        info.movePointA = pointA;
+        info.movePointB = pointB;
+        info.moveSpeed = Speed;
+        info.moveNeedActive = needActive;
+        info.moveActiveDistance = ActiveDistance;
     }
 
     public void Deserialize(ObstacleComponentFieldInfo info)
     {
-        throw new System.NotImplementedException();
+        pointA = info.movePointA;
+        pointB = info.movePointB;
+        Speed = info.moveSpeed;
+        needActive = info.moveNeedActive;
+        ActiveDistance = info.moveActiveDistance;
     }
 
     public void DrawGizmos(Transform trans)

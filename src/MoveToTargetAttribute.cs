@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 向目标移动: toward target at speed.
+/// 向目标移动: toward target at speed; the target is the player unless one is set.
 /// </summary>
 [System.Serializable]
 public class MoveToTargetAttribute
@@ -10,13 +10,17 @@ public class MoveToTargetAttribute
     public Transform target;
     public float speed = 5f;
 
+    private Transform movableTrans;
+
     public void Init(Transform self, Transform movableTrans)
     {
-        throw new System.NotImplementedException();
+        this.movableTrans = movableTrans;
+        if (target == null)
+            target = ObstacleMoveComponent.playerTrans;
     }
 
     public void Update()
     {
-        throw new System.NotImplementedException();
+        movableTrans.position = Vector3.MoveTowards(movableTrans.position, target.position, speed * Time.deltaTime);
     }
 }

@@ -11,6 +11,14 @@ public class ObstacleComponentFieldInfo
     public Quaternion localRotation = Quaternion.identity;
     public Vector3 localScale = Vector3.one;
     public float showRate = 1;
+    /// <summary>
+    /// 两点移动: the MoveObstacleAttribute of this placement.
+    /// </summary>
+    public Vector3 movePointA;
+    public Vector3 movePointB;
+    public float moveSpeed;
+    public bool moveNeedActive;
+    public float moveActiveDistance;
     [System.NonSerialized]
     public bool isSpawned = false;
     [System.NonSerialized]

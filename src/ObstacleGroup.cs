@@ -277,7 +277,7 @@ public class ObstacleGroup : MonoBehaviour
 
 	void SortGroupObjects(bool isReverse = false) {
 		if (obstacleInfoList != null && obstacleInfoList.Length > 0) {
-			if (parentGround == null) parentGround = transform.parent.GetComponent<Ground>();
+			if (parentGround == null) parentGround = transform.parent.parent.GetComponent<Ground>();
 			if (parentGround == null) return;
             // A re-sort happens on first use or when the direction differs from the last sort.
             if (!isSorted || isReverse != sortOrder) {

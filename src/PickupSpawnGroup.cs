@@ -15,17 +15,33 @@ public class PickupSpawnGroup : MonoBehaviour
 
     public Vector3 FirstPickupPosition()
     {
-        throw new System.NotImplementedException();
+        return transform.TransformPoint(position[0]);
     }
 
+    /// <summary>
+    /// One pickup of spawnID from the pool at each position.
+    /// </summary>
     public void ShowPickup()
     {
-        throw new System.NotImplementedException();
+        pickupArr = new GameObject[position.Length];
+        for (int i = 0; i < position.Length; i++)
+        {
+            GameObject pickup = SpawnManager.Instance.GetSpawnObject(SpawnType.收集物, spawnID);
+            pickup.transform.parent = transform;
+            pickup.transform.localPosition = position[i];
+            pickup.SetActive(true);
+            pickupArr[i] = pickup;
+        }
     }
 
+    /// <summary>
+    /// Back to the pool unless collected already (a collected one may be in use elsewhere).
+    /// </summary>
     public void HidePickup(int index)
     {
-        throw new System.NotImplementedException();
+        if (pickupArr[index] != null && pickupArr[index].transform.parent == transform)
+            SpawnManager.Instance.AddObjectToPool(pickupArr[index]);
+        pickupArr[index] = null;
     }
 
     public void Serialize()

@@ -192,13 +192,32 @@ public class PlayerControl : CharacterControl
         }
     }
 
+    /// <summary>
+    /// Counts the prop; a Flyer's duration is how long RainbowManger keeps the gold road.
+    /// </summary>
     void OnGetProp(object sender, GameEvent evt)
     {
         DynamicData.UsePropTime++;
+        CharacterGetPropEvent e = (CharacterGetPropEvent)evt;
+        if (e.propType == PropSpawnType.Flyer)
+            RainbowManger.instance.duration = e.duration;
     }
 
     public void Resurrection()
     {
         throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Props and coins the player runs into.
+    /// </summary>
+    void OnTriggerEnter(Collider col)
+    {
+        PropSpawn prop = col.GetComponent<PropSpawn>();
+        if (prop != null)
+            prop.GetProp(this);
+        PickupSpawn pickup = col.GetComponent<PickupSpawn>();
+        if (pickup != null)
+            pickup.GetPickup();
     }
 }

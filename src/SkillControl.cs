@@ -5,9 +5,15 @@ using UnityEngine;
 /// </summary>
 public class SkillControl : MonoBehaviour
 {
+    /// <summary>
+    /// The CleanObstacleItem prefab, launched from the player along its facing.
+    /// </summary>
+    public GameObject cleanObstacleItem;
+
     public void CleanObstacle()
     {
-        throw new System.NotImplementedException();
+        Instantiate(cleanObstacleItem, transform.position, transform.rotation);
+        GameEventDispatcher.dispatcherEvent(this, new CharacterCleanObstacleEvent());
     }
 
     public void UseMagnet(float duration, SkillLauncher launcher)
