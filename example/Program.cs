@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the chosen scene as the Unity player would load it, steps frames and prints
-/// what the game did. Usage: dotnet run --project example -- [endless] [frames] [tutorial]
+/// what the game did. Usage: dotnet run --project example -- [endless|editor] [frames] [tutorial]
 /// </summary>
 public static class Program
 {
@@ -26,8 +26,11 @@ public static class Program
                 SceneBuilder.BuildEndless();
                 RunEndless(frames);
                 return 0;
+            case "editor":
+                EditorMenu.Run();
+                return 0;
             default:
-                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless");
+                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless, editor");
                 return 1;
         }
     }

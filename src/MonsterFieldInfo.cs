@@ -15,11 +15,23 @@ public class MonsterFieldInfo
 
     public static MonsterFieldInfo CreateMonsterFieldInfo(MonsterControl monster)
     {
-        throw new System.NotImplementedException();
+        MonsterFieldInfo info = new MonsterFieldInfo();
+        Transform trans = monster.transform;
+        info.monsterID = monster.monsterID;
+        info.localPosition = trans.localPosition;
+        info.localRotation = trans.localRotation;
+        info.localScale = trans.localScale;
+        return info;
     }
 
+    /// <summary>
+    /// Places the monster, already under its group, where the plan saved it.
+    /// </summary>
     public void SetMonsterFileInfo(MonsterControl monster)
     {
-        throw new System.NotImplementedException();
+        Transform trans = monster.transform;
+        trans.localPosition = localPosition;
+        trans.localRotation = localRotation;
+        trans.localScale = localScale;
     }
 }

@@ -10,6 +10,10 @@ public class ObstacleComponentFieldInfo
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
     public Vector3 localScale = Vector3.one;
+    /// <summary>
+    /// 曲线移动: the path of the moving part, local to the obstacle.
+    /// </summary>
+    public Vector3[] splinePoints;
     public float showRate = 1;
     [System.NonSerialized]
     public bool isSpawned = false;

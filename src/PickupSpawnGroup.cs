@@ -28,18 +28,50 @@ public class PickupSpawnGroup : MonoBehaviour
         throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// Editor: keeps the coins' local positions, and the spline points' through SpawnCreater,
+    /// which then takes the point objects away.
+    /// </summary>
     public void Serialize()
     {
-        throw new System.NotImplementedException();
+        PickupSpawn[] pickups = GetComponentsInChildren<PickupSpawn>(true);
+        position = new Vector3[pickups.Length];
+        for (int i = 0; i < pickups.Length; i++)
+            position[i] = pickups[i].transform.localPosition;
+        GetComponent<SpawnCreater>().HideSplineController();
     }
 
     public PickupSpawnGroupInfo GetInfo()
     {
-        throw new System.NotImplementedException();
+        SpawnCreater creater = GetComponent<SpawnCreater>();
+        PickupSpawnGroupInfo info = new PickupSpawnGroupInfo();
+        info.groupName = name;
+        info.position = transform.localPosition;
+        info.rotation = transform.localRotation;
+        info.pickupID = spawnID;
+        info.groupType = spawnGroupType;
+        info.pickUpsPos = position;
+        info.splinePointsPos = creater.splinePointsPos;
+        info.pickupNum = creater.goldNum;
+        return info;
     }
 
+    /// <summary>
+    /// Editor: the spline points back from their saved positions and a coin of spawnID at each
+    /// saved position.
+    /// </summary>
     public void Deserialize()
     {
-        throw new System.NotImplementedException();
+        SpawnCreater creater = GetComponent<SpawnCreater>();
+        creater.ShowSpineController();
+        creater.golds = new GameObject[position.Length];
+        for (int i = 0; i < position.Length; i++)
+        {
+            GameObject coin = SpawnManager.Instance.GetSpawnObjectInEdit(SpawnType.收集物, spawnID);
+            coin.transform.parent = transform;
+            coin.transform.localPosition = position[i];
+            creater.golds[i] = coin;
+        }
+        creater.isCreatedGold = true;
     }
 }

@@ -14,8 +14,11 @@ public class SRSplineFactory
         }
     }
 
+    /// <summary>
+    /// A new spline of the type; CatmullRom is the one there is.
+    /// </summary>
     public ISRSpline GetInstance(SRSplineType type)
     {
-        throw new System.NotImplementedException();
+        return new SRCatmullRomSpline();
     }
 }

@@ -325,11 +325,9 @@ public class SpawnManager : MonoBehaviour
 	public GameObject GetSpawnObjectInEdit(SpawnType type)
 	{
 		GameObject obj = null;
-		// Here the SpawnType value is used directly as a 0-based index into prefabs, unlike the
-		// 1-based IDs elsewhere.
-		if (prefabs[(int)type] != null)
+		if (prefabs[(int)type - 1] != null)
 		{
-			obj = (GameObject)Instantiate(prefabs[(int)type], new Vector3(0, 1000, 0), Quaternion.identity);
+			obj = (GameObject)Instantiate(prefabs[(int)type - 1], new Vector3(0, 1000, 0), Quaternion.identity);
 		}
 		return obj;
 	}

@@ -1,29 +1,34 @@
 using UnityEngine;
 
 /// <summary>
-/// A spline through a road's points, sampled by Ground.CreateSplineNode.
+/// A spline through a road's points over Duration, sampled by Ground.CreateSplineNode; it runs on
+/// the same curve as the coin groups (SpawnSplineController).
 /// </summary>
 public class SplineController : MonoBehaviour
 {
     public Transform[] points;
+    public float Duration = 10;
 
-    public float Duration
-    {
-        get { throw new System.NotImplementedException(); }
-    }
+    private SpawnSplineController spline = new SpawnSplineController();
 
+    /// <summary>
+    /// Lays the curve through the points as they stand; with autoClose it joins back to the first.
+    /// </summary>
     public void Setup(bool rotations, bool autoClose)
     {
-        throw new System.NotImplementedException();
+        spline.Duration = Duration;
+        spline.AutoClose = autoClose;
+        spline.SetupSplineController(points);
+        spline.Setup(rotations, new SpawnSplineInterpolator());
     }
 
     public Vector3 getPointAtTime(float time)
     {
-        throw new System.NotImplementedException();
+        return spline.getPointAtTime(time);
     }
 
     public Quaternion GetQuaternionAtTime(float time)
     {
-        throw new System.NotImplementedException();
+        return spline.GetQuaternionAtTime(time);
     }
 }
