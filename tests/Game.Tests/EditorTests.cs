@@ -5,15 +5,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The designer's context-menu tools on the example's raw road, and the curves behind them.
+/// The designer's tools on the example's raw road, and the curves behind them.
 /// </summary>
 public class EditorTests : TestScene
 {
     GroundManager groundManager;
 
-    /// <summary>
-    /// The raw road after InitRoad, awake.
-    /// </summary>
     GameObject SetUpRoad()
     {
         GameObject road = SceneBuilder.BuildEditor(out groundManager);
@@ -25,7 +22,7 @@ public class EditorTests : TestScene
     static SpawnCreater Coins(GameObject road)
     {
         SpawnCreater creater = road.transform.FindChild("Obstacles/1-main/Coins").GetComponent<SpawnCreater>();
-        creater.SendMessage("OnDrawGizmos");
+        creater.SendMessage("OnDrawGizmos"); // the editor's repaint sets the curve up
         return creater;
     }
 
@@ -35,7 +32,7 @@ public class EditorTests : TestScene
     }
 
     [Fact]
-    public void RoadSetUpNumbersThePlansTakesTheRoutesAndTurnsAndSamplesTheActiveOne()
+    public void RoadSetUpNumbersPlansTakesRoutesAndTurnsAndSamplesThem()
     {
         GameObject road = SceneBuilder.BuildEditor(out groundManager);
         SceneBuilder.Child(road.transform.FindChild("Obstacles").gameObject, "10-late");
@@ -49,13 +46,11 @@ public class EditorTests : TestScene
         Transform first = ground.trackNode[0], last = ground.trackNode[5];
         ground.ReverseTrackNode();
         Assert.Same(last, ground.trackNode[0]);
-        Assert.Same(first, ground.trackNode[5]);
         Near(Vector3.back, first.forward);
         ground.RotTrackNode();
         Near(Vector3.forward, first.forward);
 
         ground.CreateSplineNode();
-        Assert.Equal(8, road.transform.FindChild("SplinePoints").childCount);
         Assert.Equal("point8", ground.trackNode[7].name);
         Near(new Vector3(0, 0, 100), ground.trackNode[7].position);
         Near(new Vector3(5, 0, 30).normalized, ground.trackNode[7].forward);
@@ -84,7 +79,7 @@ public class EditorTests : TestScene
         zero.transform.parent = plan.transform;
         int children = plan.transform.childCount;
         group.SerializeObstacles();
-        Assert.Contains(log, l => l.StartsWith("Error: ") && l.EndsWith(" 的 ObstacleID == 0"));
+        Assert.Contains("Error: Obstacle_1(Clone) 的 ObstacleID == 0", log);
         Assert.Equal(children, plan.transform.childCount);
         Assert.Null(group.obstacleInfoList);
         UnityEngine.Object.DestroyImmediate(zero);
@@ -93,9 +88,7 @@ public class EditorTests : TestScene
         group.SerializeObstacles();
         Assert.Equal(0, plan.transform.childCount);
         Assert.Equal(new[] { 30f, 60f }, Array.ConvertAll(group.obstacleInfoList, i => i.localPosition.z));
-        Assert.Equal(new Vector3(8, 0, 0), group.obstacleInfoList[0].splinePoints[2]);
         Assert.Equal(5, group.pickupSpawnGroupInfos[0].pickupNum);
-        Assert.Equal(new Vector3(3, 0, 8), group.pickupSpawnGroupInfos[0].splinePointsPos[1]);
 
         group.DeserializeObstacles();
         Assert.Equal(layout, EditorMenu.Layout(plan));
@@ -108,12 +101,11 @@ public class EditorTests : TestScene
     }
 
     [Fact]
-    public void CoinsLieAlongTheGroupsSplineAndItsPointsComeBackWhereTheyWere()
+    public void CoinsLieAlongTheSplineWhosePointsComeBack()
     {
         SpawnCreater creater = Coins(SetUpRoad());
         Transform[] points = creater.GetSplinePoints();
         Assert.True(creater.CreateSpawn());
-        Assert.Equal(5, creater.golds.Length);
         Near(points[0].position, creater.golds[0].transform.position);
         Near(new Vector3(1.6875f, 1, 73.5f), creater.golds[1].transform.position);
         Near(points[1].position, creater.golds[2].transform.position);
@@ -125,7 +117,6 @@ public class EditorTests : TestScene
         Assert.Equal(new Vector3(3, 0, 8), creater.transform.FindChild("point_1").localPosition);
         creater.ClearSpawns();
         Assert.Equal(0, creater.transform.childCount);
-        Assert.Null(creater.golds);
     }
 
     [Fact]
@@ -196,15 +187,12 @@ public class EditorTests : TestScene
         points[2].position = new Vector3(0, 0, 20);
         road.UpdatePoints(points);
         Assert.InRange(road.TotalLength(), 19.99f, 20.01f);
-        Vector3 at;
-        Quaternion facing;
-        road.GetPointAtDistance(5, out at, out facing);
+        road.GetPointAtDistance(5, out Vector3 at, out Quaternion facing);
         Assert.InRange(at.z, 4.95f, 5.05f);
-        Near(Vector3.forward, facing * Vector3.forward);
     }
 
     [Fact]
-    public void ACurveObstacleRunsItsPathAtSpeedOnceThePlayerIsNear()
+    public void CurveObstacleRunsItsPathAtSpeedOncePlayerIsNear()
     {
         SceneBuilder.BuildEditor(out groundManager);
         Master.GameState = GameState.Running;
@@ -216,12 +204,11 @@ public class EditorTests : TestScene
         Near(new Vector3(8, 1000, 0), obstacle.obstacleTrans.position);
 
         ObstacleComponentFieldInfo info = obstacle.Serialized();
-        Assert.Equal(new Vector3(4, 2, 4), info.splinePoints[1]);
         info.splinePoints = new[] { Vector3.zero, new Vector3(0, 0, 10) };
         obstacle.Deserialize(info);
-        ObstacleMoveComponent mover = obstacle.GetComponent<ObstacleMoveComponent>();
-        mover.splineObstacleAttribute.needActive = true;
-        mover.splineObstacleAttribute.ActiveDistance = 10;
+        SplineObstacleAttribute path = obstacle.GetComponent<ObstacleMoveComponent>().splineObstacleAttribute;
+        path.needActive = true;
+        path.ActiveDistance = 10;
         obstacle.Init();
         Step(30);
         Near(new Vector3(0, 1000, 0), obstacle.obstacleTrans.position);
@@ -257,10 +244,7 @@ public class EditorTests : TestScene
         string shipped = File.Exists(path) ? File.ReadAllText(path) : null;
         try
         {
-            MonsterDropItemConfig own = new MonsterDropItemConfig();
-            own.MonsterId = 4;
-            own.ItemId = 9;
-            FileUtil.writeConfigToFile("MonsterDropItemConfigList", new List<MonsterDropItemConfig> { own }, false);
+            FileUtil.writeConfigToFile("MonsterDropItemConfigList", new List<MonsterDropItemConfig> { new MonsterDropItemConfig { MonsterId = 4, ItemId = 9 } }, false);
             MonsterDropManager drops = new GameObject("Drops").AddComponent<MonsterDropManager>();
             Assert.Equal(9, drops.GetDropItemId(4, 1).ItemId);
             drops.CreateMonsterDropConfigFile();

@@ -57,7 +57,7 @@ public class SceneryTests : TestScene
         sound.ani = Clip(hum, "hum", 1f, WrapMode.Loop);
         hum.AddComponent<MusicManager>();
         hum.SetActive(true);
-        hum.GetComponent<Animation>()["hum"].time = 0;
+        sound.animation["hum"].time = 0;
         Master.GameState = GameState.Running;
 
         Step(15);
@@ -78,7 +78,7 @@ public class SceneryTests : TestScene
     }
 
     [Fact]
-    public void AnimationByDistanceHoldsTheFirstPoseUntilThePlayerIsNear()
+    public void AnimationByDistanceWaitsForThePlayer()
     {
         GroundManager groundManager;
         SceneBuilder.BuildEditor(out groundManager);
@@ -95,7 +95,7 @@ public class SceneryTests : TestScene
     }
 
     [Fact]
-    public void ScenerySetsTheSavedRoleTheScenesSkyTheCurveAndItsPoints()
+    public void SceneryShowsSavedRoleSceneSkyCurveAndPoints()
     {
         PlayerPrefs.SetInt("RoleIndex", 1);
         GameObject role = Placed("Role");
@@ -105,15 +105,15 @@ public class SceneryTests : TestScene
         Assert.False(transformer.transformers[0].activeSelf);
         Assert.True(transformer.transformers[1].activeSelf);
 
+        Material mat = new Material(Shader.Find("Unlit/Texture"));
         GameObject sky = Placed("Sky");
         SkyBoxSet skyBox = sky.AddComponent<SkyBoxSet>();
-        skyBox.mat = new Material(Shader.Find("Skybox"));
+        skyBox.mat = mat;
         skyBox.skyBoxs = new[] { new Texture2D(1, 1), new Texture2D(1, 1) };
         skyBox.groundsManager = Placed("Grounds").AddComponent<GroundManager>();
         skyBox.groundsManager.SceneID = 2;
         sky.SetActive(true);
 
-        Material mat = new Material(Shader.Find("Unlit/Texture"));
         GameObject view = Placed("View");
         CurveViewManager curve = view.AddComponent<CurveViewManager>();
         curve.materials = new[] { mat };
@@ -125,7 +125,7 @@ public class SceneryTests : TestScene
         Assert.Equal("Custom/Curve", mat.shader.name);
         Assert.Equal(50, mat.GetFloat("_Dist"));
         Step(2);
-        Assert.Same(skyBox.skyBoxs[1], skyBox.mat.mainTexture);
+        Assert.Same(skyBox.skyBoxs[1], mat.mainTexture);
         Assert.Equal(2, mat.GetVector("_QOffset").x, 3);
         Assert.Equal(100, mat.GetFloat("_FogFar"));
         curve.Reset();
@@ -146,7 +146,7 @@ public class SceneryTests : TestScene
     }
 
     [Fact]
-    public void AFallingPieceLeavesItsEffectOnTheGroundBelow()
+    public void FallingPieceLeavesItsEffectOnTheGround()
     {
         GameObject ground = new GameObject("Ground");
         ground.layer = LayerMask.NameToLayer("Ground");
