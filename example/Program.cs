@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the chosen scene as the Unity player would load it, steps frames and prints
-/// what the game did. Usage: dotnet run --project example -- [endless|preview] [frames] [tutorial]
+/// what the game did. Usage: dotnet run --project example -- [endless|preview|editor] [frames] [tutorial]
 /// </summary>
 public static class Program
 {
@@ -33,8 +33,11 @@ public static class Program
                 SceneBuilder.BuildPreview();
                 SceneBuilder.RunPreview(frames);
                 return 0;
+            case "editor":
+                EditorMenu.Run();
+                return 0;
             default:
-                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless, preview");
+                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless, preview, editor");
                 return 1;
         }
     }
