@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the chosen scene as the Unity player would load it, steps frames and prints
-/// what the game did. Usage: dotnet run --project example -- [endless|preview] [frames] [tutorial]
+/// what the game did. Usage: dotnet run --project example -- [endless|level N|activity|preview] [frames] [tutorial]
 /// </summary>
 public static class Program
 {
@@ -11,10 +11,9 @@ public static class Program
     {
         string scene = args.Length > 0 && !int.TryParse(args[0], out _) ? args[0] : "endless";
         int frames = 900;
-        foreach (string arg in args)
-            int.TryParse(arg, out frames);
-        if (frames <= 0)
-            frames = 900;
+        for (int i = scene == "level" ? 2 : 0; i < args.Length; i++)
+            if (int.TryParse(args[i], out int n) && n > 0)
+                frames = n;
 
         Engine.Reset();
         if (Array.IndexOf(args, "tutorial") >= 0)
@@ -29,12 +28,25 @@ public static class Program
                 SceneBuilder.BuildEndless();
                 RunEndless(frames);
                 return 0;
+            case "level":
+            case "activity":
+                PlayerPrefs.SetInt("LEVEL", 1);
+                if (scene == "level")
+                {
+                    PlayerPrefs.SetInt("LevelMode", 1);
+                    PlayerPrefs.SetInt("LevelID", int.Parse(args[1]));
+                }
+                else
+                    PlayerPrefs.SetInt("GAME_MODE", (int)GameModel.CompanyStaff);
+                SceneBuilder.BuildEndless();
+                SceneBuilder.RunLevel(frames);
+                return 0;
             case "preview":
                 SceneBuilder.BuildPreview();
                 SceneBuilder.RunPreview(frames);
                 return 0;
             default:
-                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless, preview");
+                Console.WriteLine("Unknown scene '" + scene + "'. Scenes: endless, level N, activity, preview");
                 return 1;
         }
     }

@@ -202,8 +202,8 @@ public class LevelModelManager : MonoBehaviour
     {
         if (type == LevelType.CatchNPC)
         {
-            // Expects a child named Level<levelID> under GroundManager, e.g. Level3.
-            GameObject curlevel = GroundManager.Instance.transform.FindChild("Level" + levelID).gameObject;
+            // Expects a child named Level<levelID> under LevelConfigManager, e.g. Level3.
+            GameObject curlevel = LevelConfigManager.Instance.transform.FindChild("Level" + levelID).gameObject;
             if (curlevel != null)
             {
                 levelInfo = curlevel.GetComponent<LevelInfo>();

@@ -1,11 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// The sky of the scene.
+/// The sky of the scene: the sky dome's renderer takes the level's sky material.
 /// </summary>
 public class SkyboxCtrl : MonoBehaviour
 {
     public static SkyboxCtrl Instance;
+
+    /// <summary>
+    /// Sky materials by id, counted from 1 as in LevelConfig.
+    /// </summary>
+    public Material[] skyboxMats;
 
     void Awake()
     {
@@ -14,6 +19,6 @@ public class SkyboxCtrl : MonoBehaviour
 
     public void SetSkyBoxMaterial(int id)
     {
-        throw new System.NotImplementedException();
+        renderer.sharedMaterial = skyboxMats[id - 1];
     }
 }

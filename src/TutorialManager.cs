@@ -7,9 +7,31 @@ public class TutorialManager : MonoBehaviour
 {
     public static TutorialManager Instance;
 
+    bool isTutorial;
+
     void Awake()
     {
         Instance = this;
+        isTutorial = IsTutorialByPlayerPrefs;
+    }
+
+    /// <summary>
+    /// The tutorial roads end when the player runs onto the road after the last of them; in level
+    /// mode the level starts counting then.
+    /// </summary>
+    void Update()
+    {
+        if (isTutorial && Master.GameState == GameState.Running)
+        {
+            Ground preGround = GroundManager.Instance.curGround.preGround;
+            GameObject[] roads = AssetManager.Instance.TutorialRoads;
+            if (preGround != null && preGround.gameObject == roads[roads.Length - 1])
+            {
+                isTutorial = false;
+                if (GameControl.Instance.isLevelMode)
+                    LevelModelManager.Instance.StartLevelAfterTutorial();
+            }
+        }
     }
 
     /// <summary>
@@ -25,6 +47,6 @@ public class TutorialManager : MonoBehaviour
     /// </summary>
     public bool IsTutorial
     {
-        get { return IsTutorialByPlayerPrefs; }
+        get { return isTutorial; }
     }
 }

@@ -73,7 +73,7 @@ public class RunTests : TestScene
         Assert.False(AssetManager.Instance.dicArrys.ContainsKey("Road_1_13"));
     }
 
-    static void SetPlan(string path, int obstacleID, int count)
+    internal static void SetPlan(string path, int obstacleID, int count)
     {
         GameObject road = (GameObject)Resources.Load(path);
         ObstacleGroup group = road.GetComponent<Obstacles>().obstacle[0].GetComponent<ObstacleGroup>();
