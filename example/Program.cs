@@ -75,6 +75,7 @@ public static class Program
         {
             PlaySwipes(frame);
             SceneBuilder.PlayTurret(frame);
+            SceneBuilder.PlaySkills(frame);
             GroundManager ground = GroundManager.Instance;
             if (ground.newMap != null && ground.newMap != lastRoad)
             {

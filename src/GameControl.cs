@@ -34,6 +34,7 @@ public class GameControl : MonoBehaviour
     {
         GroundManager.Instance.Initialize();
         SkillManager.Instance.Initialize();
+        SkillManager.Instance.canUseSkill = true;
         ActivityManager.Instance.Initialize();
         if (isLevelMode)
             LevelModelManager.Instance.Initialize();

@@ -6,4 +6,29 @@ using UnityEngine;
 public class LevelCGCtrl : MonoBehaviour
 {
     public delegate void OnLevelCGEnd();
+
+    /// <summary>
+    /// How long the cutscene plays, in seconds.
+    /// </summary>
+    public float length = 1f;
+
+    private OnLevelCGEnd callBack;
+
+    public void Play(OnLevelCGEnd callBack)
+    {
+        this.callBack = callBack;
+        Invoke("CGEnd", length);
+    }
+
+    /// <summary>
+    /// The cutscene is over, at its end or when the UI says so (overCg): it goes and the callback
+    /// runs.
+    /// </summary>
+    void CGEnd()
+    {
+        CancelInvoke("CGEnd");
+        Destroy(gameObject);
+        if (callBack != null)
+            callBack();
+    }
 }

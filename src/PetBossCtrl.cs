@@ -7,13 +7,28 @@ public class PetBossCtrl : MonoBehaviour
 {
     public static PetBossCtrl Instance;
 
+    public float health = 100f;
+    /// <summary>
+    /// What one clearing item takes off its health.
+    /// </summary>
+    public float skillDamage = 50f;
+
     void Awake()
     {
         Instance = this;
     }
 
+    /// <summary>
+    /// Hurt by a clearing item; at no health the boss is beaten and goes, and the next boss is
+    /// the one after it.
+    /// </summary>
     public void OnSkillHurt()
     {
-        throw new System.NotImplementedException();
+        health -= skillDamage;
+        if (health <= 0)
+        {
+            PetBossObstacleManager.Instance.bossIndex++;
+            Destroy(gameObject);
+        }
     }
 }

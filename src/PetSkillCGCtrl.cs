@@ -1,12 +1,6 @@
-using UnityEngine;
-
 /// <summary>
 /// The pet's skill cutscene.
 /// </summary>
-public class PetSkillCGCtrl : MonoBehaviour
+public class PetSkillCGCtrl : LevelCGCtrl
 {
-    public void Play(LevelCGCtrl.OnLevelCGEnd callBack)
-    {
-        throw new System.NotImplementedException();
-    }
 }

@@ -42,7 +42,7 @@ public class PlayerControl : CharacterControl
         set
         {
             speed = value;
-            characterState.speed = value;
+            characterState.speed = value * speedRate;
         }
     }
 
@@ -220,4 +220,109 @@ public class PlayerControl : CharacterControl
         if (pickup != null)
             pickup.GetPickup();
     }
+
+    #region Skill effects
+    /// <summary>
+    /// Speed times accRate while accelerating; height while flying; scale while grown; coins within
+    /// magnetRange are pulled at magnetSpeed while the magnet is on.
+    /// </summary>
+    public float accRate = 1.5f;
+    public float flyHeight = 6f;
+    public float growScale = 2f;
+    public float magnetRange = 12f;
+    public float magnetSpeed = 40f;
+
+    private float speedRate = 1;
+    private bool isMagnet = false;
+
+    void OnEnable()
+    {
+        GameEventDispatcher.addEventListener(CharacterAccEvent.Name, OnAcc);
+        GameEventDispatcher.addEventListener(CharacterFlyByPetEvent.Name, OnFlyByPet);
+        GameEventDispatcher.addEventListener(CharacterGrowUpEvent.Name, OnGrowUp);
+        GameEventDispatcher.addEventListener(CharacterUseMagnetEvent.Name, OnUseMagnet);
+    }
+
+    void OnDisable()
+    {
+        GameEventDispatcher.removeEventListener(CharacterAccEvent.Name, OnAcc);
+        GameEventDispatcher.removeEventListener(CharacterFlyByPetEvent.Name, OnFlyByPet);
+        GameEventDispatcher.removeEventListener(CharacterGrowUpEvent.Name, OnGrowUp);
+        GameEventDispatcher.removeEventListener(CharacterUseMagnetEvent.Name, OnUseMagnet);
+    }
+
+    void OnAcc(object sender, GameEvent evt)
+    {
+        CharacterAccEvent e = (CharacterAccEvent)evt;
+        CancelInvoke("StopAcc");
+        if (!e.isAcc)
+        {
+            StopAcc();
+            return;
+        }
+        speedRate = accRate;
+        currentSpeed = speed;
+        playerAnimCtrl.playAcc();
+        Invoke("StopAcc", e.accTime);
+    }
+
+    void StopAcc()
+    {
+        speedRate = 1;
+        currentSpeed = speed;
+    }
+
+    /// <summary>
+    /// The pet holds the player flyHeight above the track; at the end it falls back.
+    /// </summary>
+    void OnFlyByPet(object sender, GameEvent evt)
+    {
+        height = flyHeight;
+        verticalSpeed = 0;
+        isJumping = false;
+        playerAnimCtrl.playRiseToAir();
+        CancelInvoke("StopFly");
+        Invoke("StopFly", ((CharacterFlyByPetEvent)evt).duration);
+    }
+
+    void StopFly()
+    {
+        isJumping = true;
+    }
+
+    void OnGrowUp(object sender, GameEvent evt)
+    {
+        trans.localScale = Vector3.one * growScale;
+        CancelInvoke("StopGrowUp");
+        Invoke("StopGrowUp", ((CharacterGrowUpEvent)evt).duration);
+    }
+
+    void StopGrowUp()
+    {
+        trans.localScale = Vector3.one;
+    }
+
+    void OnUseMagnet(object sender, GameEvent evt)
+    {
+        isMagnet = true;
+        CancelInvoke("StopMagnet");
+        Invoke("StopMagnet", ((CharacterUseMagnetEvent)evt).duration);
+    }
+
+    void StopMagnet()
+    {
+        isMagnet = false;
+    }
+
+    /// <summary>
+    /// The magnet pulls the coins in range to the player, who collects them on touching.
+    /// </summary>
+    void LateUpdate()
+    {
+        if (!isMagnet || !Master.IsGameRun)
+            return;
+        foreach (Collider col in Physics.OverlapSphere(trans.position, magnetRange, 1 << LayerMask.NameToLayer("Pickup")))
+            col.transform.position = Vector3.MoveTowards(col.transform.position, trans.position + Vector3.up, magnetSpeed * Time.deltaTime);
+    }
+    #endregion
 }

@@ -1,12 +1,6 @@
-using UnityEngine;
-
 /// <summary>
 /// The role's skill cutscene.
 /// </summary>
-public class PlayerSkillCGCtrl : MonoBehaviour
+public class PlayerSkillCGCtrl : LevelCGCtrl
 {
-    public void Play(LevelCGCtrl.OnLevelCGEnd callBack)
-    {
-        throw new System.NotImplementedException();
-    }
 }
