@@ -133,6 +133,7 @@ public class SkillTests : TestScene
         StepThroughCG();
         Step();
         Assert.Null(GameObject.Find("PetSkillCG(Clone)"));
+        Assert.DoesNotContain(log, l => l.StartsWith("Error"));
     }
 
     [Fact]
@@ -234,6 +235,7 @@ public class SkillTests : TestScene
         ground.EnterPetBossModel(false);
         Assert.Equal(10000f, bossRoad.transform.position.y);
         Assert.Equal("Road_1_11", ground.newMap.name);
+        Assert.DoesNotContain(log, l => l.StartsWith("Error"));
     }
 
     [Fact]
@@ -314,5 +316,6 @@ public class SkillTests : TestScene
         Assert.Equal(2, roleAnimator.GetInteger("Idle_Ani_Id"));
         Assert.True(roleAnimator.GetBool("IsNeedPetAni") && roleAnimator.GetBool("FailedTrigger"));
         Assert.False(roleAnimator.GetBool("IsPlayIdle"));
+        Assert.DoesNotContain(log, l => l.StartsWith("Error"));
     }
 }
