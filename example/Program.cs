@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the chosen scene as the Unity player would load it, steps frames and prints
-/// what the game did. Usage: dotnet run --project example -- [endless|preview|editor] [frames] [tutorial]
+/// what the game did. Usage: dotnet run --project example -- [endless|preview|editor] [frames] [tutorial] [drops] [boss]
 /// </summary>
 public static class Program
 {
@@ -19,6 +19,9 @@ public static class Program
         Engine.Reset();
         if (Array.IndexOf(args, "tutorial") >= 0)
             PlayerPrefs.SetInt("Tutorial", 1);
+        // The drop mode: monsters carry drops and never chase.
+        if (Array.IndexOf(args, "drops") >= 0)
+            PlayerPrefs.SetInt("GE_IsGuide", -2);
         switch (scene)
         {
             case "endless":
@@ -27,6 +30,8 @@ public static class Program
                 PlayerPrefs.SetInt("TestGun", -2);
                 PlayerPrefs.SetInt("Item2", 300);
                 SceneBuilder.BuildEndless();
+                if (Array.IndexOf(args, "boss") >= 0)
+                    SceneBuilder.LeadToBoss();
                 RunEndless(frames);
                 return 0;
             case "preview":
@@ -78,6 +83,7 @@ public static class Program
         {
             PlaySwipes(frame);
             SceneBuilder.PlayTurret(frame);
+            SceneBuilder.PlayMonsters(frame);
             GroundManager ground = GroundManager.Instance;
             if (ground.newMap != null && ground.newMap != lastRoad)
             {
@@ -92,6 +98,7 @@ public static class Program
             + ", score " + DynamicData.RunScore.ToString("F0"));
         Console.WriteLine("[host] obstacles shown " + HostTally.shown + ", put away " + HostTally.hidden
             + ", props got " + DynamicData.UsePropTime + ", coins collected " + HostTally.coins);
+        Console.WriteLine("[host] " + SceneBuilder.MonsterStatus());
     }
 
     public static string Status()

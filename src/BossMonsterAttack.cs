@@ -5,10 +5,34 @@ using UnityEngine;
 /// </summary>
 public class BossMonsterAttack : MonoBehaviour
 {
+    /// <summary>
+    /// Attacks a second.
+    /// </summary>
+    public float attackRate = 1;
     public float damage = 1;
 
+    private float attackTimer;
+    private BossMonsterControl bossCtrl;
+
+    void OnEnable()
+    {
+        // Starting at 1 lets the first attack come at once.
+        attackTimer = 1;
+        bossCtrl = GetComponent<BossMonsterControl>();
+    }
+
+    /// <summary>
+    /// While the target is in range, an attack each 1 / attackRate seconds: the attack animation
+    /// and the hit on the player.
+    /// </summary>
     public void UpdateAttack()
     {
-        throw new System.NotImplementedException();
+        attackTimer += Time.deltaTime * attackRate;
+        if (attackTimer > 1 && bossCtrl.InAttackArea())
+        {
+            attackTimer = 0;
+            bossCtrl.animator.SetTrigger("AttackAnimTrigger");
+            GameEventDispatcher.dispatcherEvent(this, new CharacterGetHurtEvent(damage, true));
+        }
     }
 }

@@ -12,8 +12,11 @@ public class DefenseTowerCtrl : MonoBehaviour
         get { return gameObject.activeInHierarchy && health > 0; }
     }
 
+    /// <summary>
+    /// The hit comes off the tower's health; with none left it no longer stands.
+    /// </summary>
     public void OnHurt(float damage)
     {
-        throw new System.NotImplementedException();
+        health -= damage;
     }
 }

@@ -105,6 +105,7 @@ public class MonsterControl : MonoBehaviour {
 
         this.stats = MonsterStats.无;
         this.preStats = stats;
+        this.curHealth = this.health;
 
         if (monsterGenerator != null)
         {

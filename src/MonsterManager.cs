@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The monsters now on the ground.
+/// The monsters now on the ground; each monster that dies counts for the kill goals.
 /// </summary>
 public class MonsterManager : MonoBehaviour
 {
@@ -13,6 +13,12 @@ public class MonsterManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        GameEventDispatcher.addEventListener(MonsterDieEvent.name, OnMonsterDie);
+    }
+
+    void OnDestroy()
+    {
+        GameEventDispatcher.removeEventListener(MonsterDieEvent.name, OnMonsterDie);
     }
 
     public void AddMonsterInGround(Transform monster)
@@ -21,8 +27,19 @@ public class MonsterManager : MonoBehaviour
             monsters.Add(monster);
     }
 
+    /// <summary>
+    /// The monster leaves the ground and goes back to the spawn pool; one its group has already
+    /// put back (inactive) only leaves the list.
+    /// </summary>
     public void RemoveMonsterOutGround(Transform monster)
     {
-        throw new System.NotImplementedException();
+        monsters.Remove(monster);
+        if (monster.gameObject.activeSelf)
+            SpawnManager.Instance.AddObjectToPool(monster.gameObject);
+    }
+
+    void OnMonsterDie(object sender, GameEvent evt)
+    {
+        GameDataManager.addVal(G_DataType.CompareMonster, 1);
     }
 }

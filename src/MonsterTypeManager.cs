@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The drop mode monsters are in.
 /// </summary>
@@ -14,8 +16,12 @@ public class MonsterTypeManager
         }
     }
 
+    /// <summary>
+    /// The saved mode (PlayerPrefs "MonsterModelType": 0 Normal, 1 Elegant), Normal when none is
+    /// saved.
+    /// </summary>
     public MonsterModelType GetMonsterModelType()
     {
-        throw new System.NotImplementedException();
+        return (MonsterModelType)PlayerPrefs.GetInt("MonsterModelType", 0);
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// The player's weapons: the ship's turret, shield, missile, bomb and the monsters' HP bars.
@@ -14,8 +15,10 @@ public class PlayerAttackCtrl : MonoBehaviour
     public float shieldTime = 10f;
     public float missileDamage = 50f;
     public float bombDamage = 100f;
+    public GameObject hpBarPrefab;
 
     private int enemyLayer;
+    private List<GameObject> hpBars = new List<GameObject>();
 
     void Awake()
     {
@@ -23,9 +26,18 @@ public class PlayerAttackCtrl : MonoBehaviour
         enemyLayer = (1 << LayerMask.NameToLayer("Obstacle")) | (1 << LayerMask.NameToLayer("Npc"));
     }
 
+    /// <summary>
+    /// A bar for a monster's first hit: one not shown now (its last monster lets it go), else a
+    /// new one from hpBarPrefab.
+    /// </summary>
     public GameObject GetHpBar()
     {
-        throw new System.NotImplementedException();
+        foreach (GameObject bar in hpBars)
+            if (!bar.activeInHierarchy)
+                return bar;
+        GameObject newBar = (GameObject)Instantiate(hpBarPrefab);
+        hpBars.Add(newBar);
+        return newBar;
     }
 
     /// <summary>

@@ -60,6 +60,7 @@ public class PlayerControl : CharacterControl
         GameEventDispatcher.addEventListener(CharacterStateChangeEvent.Name, OnStateChange);
         GameEventDispatcher.addEventListener(AnimatorEvent.Name, OnAnimatorEvent);
         GameEventDispatcher.addEventListener(CharacterGetPropEvent.Name, OnGetProp);
+        GameEventDispatcher.addEventListener(CharacterGetHurtEvent.Name, OnGetHurt);
     }
 
     void OnDestroy()
@@ -67,6 +68,7 @@ public class PlayerControl : CharacterControl
         GameEventDispatcher.removeEventListener(CharacterStateChangeEvent.Name, OnStateChange);
         GameEventDispatcher.removeEventListener(AnimatorEvent.Name, OnAnimatorEvent);
         GameEventDispatcher.removeEventListener(CharacterGetPropEvent.Name, OnGetProp);
+        GameEventDispatcher.removeEventListener(CharacterGetHurtEvent.Name, OnGetHurt);
     }
 
     void Update()
@@ -203,10 +205,46 @@ public class PlayerControl : CharacterControl
             RainbowManger.instance.duration = e.duration;
     }
 
+    #region Life and death
+    /// <summary>
+    /// Life left; Resurrection gives back maxLife.
+    /// </summary>
+    public float life = 10f;
+    public float maxLife = 10f;
+
+    /// <summary>
+    /// A monster's hit: life goes down unless the player is invincible, dead or shielded; at zero
+    /// the player dies and the game stops.
+    /// </summary>
+    void OnGetHurt(object sender, GameEvent evt)
+    {
+        if (character.isInvicinble || character.isDead || attackCtrl.isShield)
+            return;
+        life -= ((CharacterGetHurtEvent)evt).damage;
+        playerAnimCtrl.playHurt();
+        if (life > 0)
+            return;
+        life = 0;
+        character.isDead = true;
+        playerAnimCtrl.playDead(0);
+        Master.GameState = GameState.Die;
+        GameEventDispatcher.dispatcherEvent(this, new CharacterDieEvent());
+        if (GameControl.Instance.isLevelMode)
+            LevelModelManager.Instance.OnPlayerDie();
+    }
+
+    /// <summary>
+    /// Back to life with full life, and the game runs again.
+    /// </summary>
     public void Resurrection()
     {
-        throw new System.NotImplementedException();
+        life = maxLife;
+        character.isDead = false;
+        playerAnimCtrl.playResurrection((int)life);
+        Master.GameState = GameState.Running;
+        GameEventDispatcher.dispatcherEvent(this, new CharacterResurrectionEvent());
     }
+    #endregion
 
     /// <summary>
     /// Props and coins the player runs into.
