@@ -33,6 +33,13 @@ public static partial class SceneBuilder
         box.size = new Vector3(14, 4, 2);
         end.AddComponent<LevelEndTrigger>();
         Resources.Add("Scene1/Road_1_40", endRoad);
+        // Monsters roam only the kill-monster level's roads (level 6): the other kill-count goals
+        // (boss, NPC, ride) would take a monster's death for theirs.
+        if (PlayerPrefs.GetInt("LevelMode") == 1 && PlayerPrefs.GetInt("LevelID") != 6)
+        {
+            foreach (string road in new[] { "Scene1/Road_1_10", "Scene1/Road_1_11" })
+                ((GameObject)Resources.Load(road)).GetComponent<Obstacles>().obstacle[0].GetComponent<ObstacleGroup>().monsterInfoList = new MonsterFieldInfo[0];
+        }
 
         // The designer's level objects; camera presets 0-2, skies and opening scenes 1-2 in turn.
         GameObject levels = new GameObject("LevelConfigManager");

@@ -82,7 +82,8 @@ public class LevelTests : TestScene
     public void EachGoalShowsItsOwnCount(int id, LevelType type)
     {
         StartLevel(id);
-        GameDataManager.setVal(G_DataType.CompareMonster, 2);
+        Level.SetTargetNum(100);
+        GameDataManager.setVal(G_DataType.CompareMonster, 50);
         Step(300);
         Dictionary<LevelType, float> counts = new Dictionary<LevelType, float>
         {
@@ -90,7 +91,7 @@ public class LevelTests : TestScene
             { LevelType.GetProp, DynamicData.UsePropTime },
             { LevelType.RunDistance, DynamicData.RunDistance },
             { LevelType.RunTime, DynamicData.RunTime },
-            { LevelType.KillMonster, 2 },
+            { LevelType.KillMonster, GameDataManager.getVali(G_DataType.CompareMonster) },
         };
         Assert.Equal(5, new HashSet<float>(counts.Values).Count);
         Assert.Equal(type, Level.type);
@@ -212,7 +213,8 @@ public class LevelTests : TestScene
     {
         StartLevel(5);
         Step(30);
-        Level.OnPlayerDie();
+        GameEventDispatcher.dispatcherEvent(null, new CharacterGetHurtEvent(PlayerControl.Instance.life));
+        Assert.Equal(GameState.Die, Master.GameState);
         Assert.Equal("Dead", Screens.result);
         Assert.InRange(Screens.showNum, DynamicData.RunTime - 0.04f, DynamicData.RunTime);
     }
