@@ -61,6 +61,10 @@ public class PlayerControl : CharacterControl
         GameEventDispatcher.addEventListener(AnimatorEvent.Name, OnAnimatorEvent);
         GameEventDispatcher.addEventListener(CharacterGetPropEvent.Name, OnGetProp);
         GameEventDispatcher.addEventListener(CharacterGetHurtEvent.Name, OnGetHurt);
+        GameEventDispatcher.addEventListener(CharacterAccEvent.Name, OnAcc);
+        GameEventDispatcher.addEventListener(CharacterFlyByPetEvent.Name, OnFlyByPet);
+        GameEventDispatcher.addEventListener(CharacterGrowUpEvent.Name, OnGrowUp);
+        GameEventDispatcher.addEventListener(CharacterUseMagnetEvent.Name, OnUseMagnet);
     }
 
     void OnDestroy()
@@ -69,6 +73,10 @@ public class PlayerControl : CharacterControl
         GameEventDispatcher.removeEventListener(AnimatorEvent.Name, OnAnimatorEvent);
         GameEventDispatcher.removeEventListener(CharacterGetPropEvent.Name, OnGetProp);
         GameEventDispatcher.removeEventListener(CharacterGetHurtEvent.Name, OnGetHurt);
+        GameEventDispatcher.removeEventListener(CharacterAccEvent.Name, OnAcc);
+        GameEventDispatcher.removeEventListener(CharacterFlyByPetEvent.Name, OnFlyByPet);
+        GameEventDispatcher.removeEventListener(CharacterGrowUpEvent.Name, OnGrowUp);
+        GameEventDispatcher.removeEventListener(CharacterUseMagnetEvent.Name, OnUseMagnet);
     }
 
     void Update()
@@ -272,22 +280,6 @@ public class PlayerControl : CharacterControl
 
     private float speedRate = 1;
     private bool isMagnet = false;
-
-    void OnEnable()
-    {
-        GameEventDispatcher.addEventListener(CharacterAccEvent.Name, OnAcc);
-        GameEventDispatcher.addEventListener(CharacterFlyByPetEvent.Name, OnFlyByPet);
-        GameEventDispatcher.addEventListener(CharacterGrowUpEvent.Name, OnGrowUp);
-        GameEventDispatcher.addEventListener(CharacterUseMagnetEvent.Name, OnUseMagnet);
-    }
-
-    void OnDisable()
-    {
-        GameEventDispatcher.removeEventListener(CharacterAccEvent.Name, OnAcc);
-        GameEventDispatcher.removeEventListener(CharacterFlyByPetEvent.Name, OnFlyByPet);
-        GameEventDispatcher.removeEventListener(CharacterGrowUpEvent.Name, OnGrowUp);
-        GameEventDispatcher.removeEventListener(CharacterUseMagnetEvent.Name, OnUseMagnet);
-    }
 
     void OnAcc(object sender, GameEvent evt)
     {
