@@ -100,6 +100,18 @@ public class LevelTests : TestScene
     }
 
     [Fact]
+    public void ObstaclesClearedInAGetObstacleLevelCountForItsGoal()
+    {
+        StartLevel(2);
+        ObstacleGroup group = GroundManager.Instance.curGround.nextGround.GetComponent<Obstacles>().obstacle[0].GetComponent<ObstacleGroup>();
+        StepUntil(() => group.GetComponentsInChildren<ObstacleComponent>().Length == 5, 150);
+        SkillManager.Instance.skillControl.CleanObstacle();
+        Step(45);
+        Assert.Equal(5, GameDataManager.getVali(G_DataType.GetPickup));
+        Assert.Equal(5f, Level.showNum);
+    }
+
+    [Fact]
     public void OnlyTargetIdsOfTheLevelsTypeCountAndNoneWithoutTheTable()
     {
         StartLevel(1);

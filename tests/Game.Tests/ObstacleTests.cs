@@ -275,4 +275,25 @@ public class ObstacleTests : TestScene
         Assert.Null(GameObject.Find("CleanObstacleItem(Clone)"));
         Assert.Null(GameObject.Find("Award(Clone)"));
     }
+
+    [Theory]
+    [InlineData(-2, false)]
+    [InlineData(0, true)]
+    public void WithMsgRemoveAtMinusTwoAMoverRecyclesItsMonsterAfterFortySecondsOfMoving(int msgRemove, bool stays)
+    {
+        GameDataManager.setVal(G_DataType.GE_IsGuide, -2);
+        GameDataManager.setVal(G_DataType.MSG_REMOVE, msgRemove);
+        StartEndless();
+        GameObject monster = SpawnManager.Instance.GetSpawnObject(SpawnType.怪物, 2);
+        monster.transform.position = PlayerControl.Instance.transform.position + new Vector3(0, 0, 10);
+        monster.SetActive(true);
+        monster.GetComponent<MonsterControl>().Init();
+        MonsterManager.Instance.AddMonsterInGround(monster.transform);
+
+        Step(1185);
+        Assert.True(monster.activeSelf);
+        Step(75);
+        Assert.Equal(stays, monster.activeSelf);
+        Assert.Equal(stays, MonsterManager.Instance.monsters.Contains(monster.transform));
+    }
 }
