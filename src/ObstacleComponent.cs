@@ -29,10 +29,12 @@ public class ObstacleComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// Called each time the obstacle is shown: the moving part back at its start.
+    /// Called each time the obstacle is shown: the moving part (switched off if it was cleared) on
+    /// again and back at its start.
     /// </summary>
     public void Init()
     {
+        obstacleTrans.gameObject.SetActive(true);
         if (moveComponent != null)
             moveComponent.Reset();
     }

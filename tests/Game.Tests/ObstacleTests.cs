@@ -271,6 +271,11 @@ public class ObstacleTests : TestScene
         Assert.Equal(new[] { "clean", "monster" }, events);
         Assert.Equal(5, MusicManager.instance.audio.playedClips.FindAll(c => c.name == "Crash").Count);
         Assert.NotNull(GameObject.Find("Award(Clone)"));
+        ObstacleComponent rock = shown[0].GetComponent<ObstacleComponent>();
+        Assert.False(rock.ObstacleTrans.gameObject.activeSelf);
+        rock.gameObject.SetActive(true);
+        rock.Init();
+        Assert.True(rock.ObstacleTrans.gameObject.activeInHierarchy);
         Step(50);
         Assert.Null(GameObject.Find("CleanObstacleItem(Clone)"));
         Assert.Null(GameObject.Find("Award(Clone)"));
