@@ -199,7 +199,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void SpeedUp()
     {
-        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.SPEEDUP, skill.duration));
+        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.SPEEDUP, skill.Duration));
     }
 
     /// <summary>
@@ -207,7 +207,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void RideDriver()
     {
-        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.RIDE_DRIVER, skill.duration));
+        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.RIDE_DRIVER, skill.Duration));
     }
 
     /// <summary>
@@ -215,7 +215,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void FlyByPet()
     {
-        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.FLY_BY_PET, skill.duration));
+        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.FLY_BY_PET, skill.Duration));
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void GrowUp()
     {
-        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.GrowUp, skill.duration));
+        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.GrowUp, skill.Duration));
     }
 
     /// <summary>
@@ -231,7 +231,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void UseMagnet()
     {
-        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.MAGNET, skill.duration));
+        GameEventDispatcher.dispatcherEvent(this, new UsePetSkillEvent(SkillType.MAGNET, skill.Duration));
     }
 
 
@@ -240,7 +240,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void ClearObstacle()
     {
-        GameEventDispatcher.dispatcherEvent(this, new UsePlayerSkillEvent(SkillType.CLEANOBSTACLE, skill.duration));
+        GameEventDispatcher.dispatcherEvent(this, new UsePlayerSkillEvent(SkillType.CLEANOBSTACLE, skill.Duration));
     }
 
     [ContextMenu("释放装备技能")]

@@ -52,6 +52,7 @@ public class SkillTests : TestScene
         GameEventDispatcher.addEventListener(UsePetSkillEvent.Name, (s, e) => skills.Add(((UsePetSkillEvent)e).skillType + " " + ((UsePetSkillEvent)e).duration));
         GameEventDispatcher.addEventListener(UsePlayerSkillEvent.Name, (s, e) => skills.Add(((UsePlayerSkillEvent)e).skillType + " " + ((UsePlayerSkillEvent)e).duration));
         Animator animator = Player.playerAnimCtrl.animator;
+        SkillManager.Instance.skillList[3].durationLvlAdd = "10%,20%";
 
         float grow = UseSkill(4, 1, 25);
         Assert.Equal(Vector3.one * 2, Player.transform.localScale);
@@ -68,10 +69,10 @@ public class SkillTests : TestScene
         Assert.False(coin.activeSelf);
         UseSkill(6, 1, 30);
         Assert.NotNull(GameObject.Find("CleanObstacleItem(Clone)"));
-        Assert.Equal(new[] { "GrowUp 8", "FLY_BY_PET 8", "SPEEDUP 10", "RIDE_DRIVER 10", "MAGNET 10", "CLEANOBSTACLE 3" }, skills);
+        Assert.Equal(new[] { "GrowUp 8.8", "FLY_BY_PET 8", "SPEEDUP 10", "RIDE_DRIVER 10", "MAGNET 10", "CLEANOBSTACLE 3" }, skills);
 
         StepUntil(() => Player.transform.localScale == Vector3.one, 300);
-        Assert.InRange(Time.time - grow, 7.99f, 8.04f);
+        Assert.InRange(Time.time - grow, 8.79f, 8.84f);
         StepUntil(() => Player.transform.position.y < 6, 300);
         Assert.InRange(Time.time - fly, 8f, 8.07f);
         StepUntil(() => Player.characterState.speed == 20, 300);
