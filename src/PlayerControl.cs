@@ -31,6 +31,7 @@ public class PlayerControl : CharacterControl
     private float height = 0;
     private float verticalSpeed = 0;
     private bool isJumping = false;
+    private bool isFlying = false;
     private float rollTimer = 0;
 
     /// <summary>
@@ -105,7 +106,7 @@ public class PlayerControl : CharacterControl
         while (playerInput.HasSwipe)
         {
             PlayerInput.Swipe swipe = playerInput.Peek();
-            if ((swipe == PlayerInput.Swipe.Up || swipe == PlayerInput.Swipe.Down) && (isJumping || rollTimer > 0))
+            if ((swipe == PlayerInput.Swipe.Up || swipe == PlayerInput.Swipe.Down) && (isJumping || isFlying || rollTimer > 0))
                 return;
             playerInput.Take();
             switch (swipe)
@@ -167,9 +168,14 @@ public class PlayerControl : CharacterControl
         trans.rotation = Quaternion.LookRotation(dir, up);
     }
 
+    /// <summary>
+    /// A jump ends here; a flight goes on.
+    /// </summary>
     public void ResetPosition(Vector3 position)
     {
         trans.position = position;
+        if (isFlying)
+            return;
         height = 0;
         verticalSpeed = 0;
         isJumping = false;
@@ -307,6 +313,7 @@ public class PlayerControl : CharacterControl
     /// </summary>
     void OnFlyByPet(object sender, GameEvent evt)
     {
+        isFlying = true;
         height = flyHeight;
         verticalSpeed = 0;
         isJumping = false;
@@ -317,6 +324,7 @@ public class PlayerControl : CharacterControl
 
     void StopFly()
     {
+        isFlying = false;
         isJumping = true;
     }
 

@@ -218,7 +218,7 @@ public class RunTests : TestScene
         Assert.Equal(28f, PlayerControl.Instance.characterState.speed);
     }
 
-    static void Swipe(float dx, float dy)
+    internal static void Swipe(float dx, float dy)
     {
         Input.mousePosition = new Vector3(640, 360, 0);
         Input.SetMouseButton(0, true);

@@ -59,6 +59,8 @@ public class SkillTests : TestScene
         float fly = UseSkill(3, 2, 22.5f);
         Step();
         Assert.Equal(6f, Player.transform.position.y, 3);
+        RunTests.Swipe(0, 100);
+        Assert.Equal(6f, Player.transform.position.y, 3);
         float acc = UseSkill(1, 4, 15);
         Assert.Equal(30f, Player.characterState.speed);
         float ride = UseSkill(2, 1, 20);
