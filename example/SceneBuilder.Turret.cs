@@ -38,8 +38,8 @@ public static partial class SceneBuilder
         }
         else if (stage == Stage.Scene)
         {
-            targetA = MakeTarget("TargetA", new Vector3(2.5f, 0.5f, 120), 10);
-            targetB = MakeTarget("TargetB", new Vector3(-2.5f, 0.5f, 200), 80);
+            targetA = MakeTarget("TargetA", new Vector3(2.5f, 1, 120), 10);
+            targetB = MakeTarget("TargetB", new Vector3(-2.5f, 1, 200), 80);
         }
     }
 
@@ -80,8 +80,8 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
-    /// A target that takes hits (AttackPointCtrl) on the Obstacle layer, beside the lanes, half a
-    /// unit into the ground.
+    /// A target that takes hits (AttackPointCtrl) on the Obstacle layer, beside the lanes, standing
+    /// on the road.
     /// </summary>
     static AttackPointCtrl MakeTarget(string name, Vector3 position, float health)
     {
@@ -250,7 +250,8 @@ public static partial class SceneBuilder
             }
             if (frame % 30 == 0)
                 Console.WriteLine("[host] t=" + Time.time.ToString("F1") + "s bullets in flight " + (previewRoot.transform.childCount - 1)
-                    + ", turret yaw " + emitter.transform.localEulerAngles.y.ToString("F0"));
+                    + ", turret yaw " + emitter.transform.localEulerAngles.y.ToString("F0") + (previewRoot.transform.childCount > 1
+                    ? ", newest bullet heading " + previewRoot.transform.GetChild(previewRoot.transform.childCount - 1).forward : ""));
         });
     }
 }

@@ -19,11 +19,12 @@ public class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Faces the target, turned angle degrees about the vertical axis.
+    /// Keeps the heading its fire point gave it (the turret has turned to the target), turned angle
+    /// degrees about the vertical axis.
     /// </summary>
     public void Init(Vector3 target, float angle)
     {
-        transform.rotation = Quaternion.LookRotation(target - transform.position) * Quaternion.Euler(0, angle, 0);
+        transform.rotation = Quaternion.AngleAxis(angle, Vector3.up) * transform.rotation;
         lifeTimer = lifeTime;
     }
 

@@ -580,9 +580,9 @@ public class BulletEmitter : MonoBehaviour {
 			
 			// 确定发射子弹的方向
 			tempRay = Cam.ScreenPointToRay(crossPosition);			
-			// Here groundLayer is passed as the ray's max distance, because this overload takes
-			// distance before the layer mask.
-			if(Physics.Raycast(tempRay, out hit,groundLayer))
+			// The ray tests the ground layer only, at any distance, so it aims past coins and
+			// targets.
+			if(Physics.Raycast(tempRay, out hit,Mathf.Infinity,groundLayer))
 			{
 				fireTargetPos = hit.point;
 			}

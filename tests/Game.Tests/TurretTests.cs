@@ -84,7 +84,7 @@ public class TurretTests : TestScene
     }
 
     [Fact]
-    public void HeldPointerTurnsTheShipAndFiresPooledBulletsThatHurtTheTarget()
+    public void HeldPointerTurnsTheShipAndFiresPooledBullets()
     {
         BulletEmitter emitter = Ride();
         AttackPointCtrl target = SceneBuilder.targetA;
@@ -96,9 +96,42 @@ public class TurretTests : TestScene
 
         Step(90);
         Assert.InRange(Shots - shots, 4, 6);
-        Assert.InRange(target.Health, 0f, 10f - shots + 1);
         Assert.Equal(Shots, SpawnManager.Instance.objectDicPool["Bullet1"].Count);
         Assert.DoesNotContain(log, l => l.StartsWith("Error"));
+    }
+
+    /// <summary>
+    /// The guns are 1.5 above the road; a target reaching down to 1.4, 40 ahead, is met only by
+    /// bullets that keep the guns' level heading.
+    /// </summary>
+    [Fact]
+    public void BulletsFlyLevelWhereTheShipPointsAndHitATargetAboveTheirDivePath()
+    {
+        Ride();
+        AttackPointCtrl target = SceneBuilder.targetA;
+        target.transform.position = new Vector3(0, 2.4f, PlayerControl.Instance.trans.position.z + 40);
+        Hold(20, target.transform);
+        Step(30);
+        Assert.True(target.Health < 10);
+    }
+
+    [Fact]
+    public void TheAimRayPassesACoinInThePointersLineAndTurnsTheShipToTheGround()
+    {
+        Ride();
+        Transform ship = PlayerControl.Instance.playerContainer.transform;
+        GameObject coin = (GameObject)Object.Instantiate(SpawnManager.Instance.pickups[0]);
+        coin.SetActive(true);
+        Vector3 aim = new Vector3(4, 0, 60);
+        for (int i = 0; i < 10; i++)
+        {
+            coin.transform.position = Vector3.Lerp(Camera.main.transform.position, aim, 0.25f);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(aim);
+            Input.SetMouseButton(0, true);
+            Step();
+        }
+        Vector3 to = aim - ship.position;
+        Assert.Equal(Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg, ship.eulerAngles.y, 0.5);
     }
 
     [Fact]
@@ -303,6 +336,9 @@ public class TurretTests : TestScene
         Input.mousePosition = new Vector3(1000, 600, 0);
         Step();
         Assert.InRange(preview.bulletEmitter.transform.localEulerAngles.y, 30f, 80f);
+        Step(10);
+        Transform bullet = root.GetChild(root.childCount - 1);
+        Assert.Equal(preview.bulletEmitter.transform.forward, bullet.forward);
         Assert.DoesNotContain(log, l => l.StartsWith("Error"));
     }
 }
