@@ -314,9 +314,8 @@ public class ObstacleGroup : MonoBehaviour
 	}
 	
 	private IEnumerator PutbackObstaclesCoroutine(){
-		// With only one obstacle this check is false, so that obstacle is not pooled here and the
-		// arrays are kept.
-		if(obstacleObjs != null && obstacleObjs.Length > 1){
+		// Every obstacle the plan showed goes back to the pool, a single one too.
+		if(obstacleObjs != null && obstacleObjs.Length > 0){
 			for(int i = obstacleObjs.Length - 1; i >=0 ; i--){
 				if(obstacleObjs[i] != null){
 					SpawnManager.Instance.AddObjectToPool(obstacleObjs[i]);

@@ -56,6 +56,23 @@ public class ObstacleTests : TestScene
     }
 
     [Fact]
+    public void APlansSingleObstacleGoesBackToThePoolWithItsRoad()
+    {
+        SceneBuilder.BuildEndless();
+        RunTests.SetPlan("Scene1/Road_1_10", 1, 1);
+        StepUntil(() => Master.GameState == GameState.Running, 300);
+        GameObject road = GroundManager.Instance.curGround.nextGround.gameObject;
+        ObstacleGroup group = road.GetComponent<Obstacles>().obstacle[0].GetComponent<ObstacleGroup>();
+        group.obstacleInfoList[0].localPosition = new Vector3(0, 0, 95);
+        StepUntil(() => Shown(group, "Rock") != null, 300);
+        Transform rock = Shown(group, "Rock");
+        StepUntil(() => AssetManager.Instance.dicArrys["Road_1_10"].Contains(road), 400);
+        Assert.Equal(0, group.transform.childCount);
+        Assert.Equal(Pool, rock.parent);
+        Assert.Contains(rock.gameObject, SpawnManager.Instance.objectDicPool["Rock"]);
+    }
+
+    [Fact]
     public void ShowRateDecidesEachObstacleAndASkippedOneHoldsTheHideCursor()
     {
         GameObject road;
