@@ -88,9 +88,7 @@ public class PlayerControl : CharacterControl
         character.isReverse = GroundManager.Instance.isReverse;
         playerInput.Update();
         HandleInput();
-        Vector3 lastPosition = trans.position;
-        Move(dt);
-        float distance = (trans.position - lastPosition).magnitude;
+        float distance = Move(dt);
         DynamicData.RunDistance += distance;
         DynamicData.RunScore += distance;
         DynamicData.RunTime += dt;
@@ -140,14 +138,15 @@ public class PlayerControl : CharacterControl
 
     /// <summary>
     /// Moves along the segment GroundManager finds under the player, sliding sideways toward the
-    /// lane's middle and keeping the jump height above the track.
+    /// lane's middle and keeping the jump height above the track. Returns the progress along the
+    /// track.
     /// </summary>
-    void Move(float dt)
+    float Move(float dt)
     {
         TrackInfo trackInfo = GroundManager.Instance.GetMoveDirection(trans.position, this);
         Vector3 dir = trackInfo.direct.normalized;
         if (dir == Vector3.zero)
-            return;
+            return 0;
         Vector3 up = trackInfo.normal == Vector3.zero ? Vector3.up : trackInfo.normal.normalized;
         Vector3 right = Vector3.Cross(up, dir).normalized;
         Vector3 rel = trans.position - trackInfo.start;
@@ -166,6 +165,7 @@ public class PlayerControl : CharacterControl
         }
         trans.position = trackInfo.start + dir * along + right * side + up * height;
         trans.rotation = Quaternion.LookRotation(dir, up);
+        return characterState.speed * dt;
     }
 
     /// <summary>

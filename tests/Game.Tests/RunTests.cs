@@ -250,6 +250,20 @@ public class RunTests : TestScene
     }
 
     [Fact]
+    public void TheRunDistanceCountsOnlyTheProgressAlongTheTrackNotLaneChangesOrJumps()
+    {
+        StartEndless();
+        Transform player = PlayerControl.Instance.trans;
+        float z = player.position.z, distance = DynamicData.RunDistance;
+        Swipe(-100, 0);
+        Step(10);
+        Swipe(0, 100);
+        Swipe(100, 0);
+        Step(30);
+        Assert.Equal(player.position.z - z, DynamicData.RunDistance - distance, 0.01);
+    }
+
+    [Fact]
     public void AJumpSwipedDuringAJumpWaitsInTheBufferUntilPauseCleansIt()
     {
         StartEndless();
