@@ -52,6 +52,9 @@ public class MonsterControl : MonoBehaviour {
     private AudioSource audioSource;
 
     private float curHealth;
+    // The prefab's health, which Init restores on reuse before a generator or the paid monsters'
+    // health table sets its own.
+    private float prefabHealth;
     private MonsterStats stats;
     private MonsterStats preStats;
 
@@ -77,10 +80,19 @@ public class MonsterControl : MonoBehaviour {
     }
     #endregion
 
+    /// <summary>
+    /// Health left: 0 once the monster has died.
+    /// </summary>
+    public float CurHealth
+    {
+        get { return curHealth; }
+    }
+
     void Awake()
     {
         self = this.transform;
         curHealth = this.health;
+        prefabHealth = this.health;
         audioSource = MusicManager.instance.audio;
         obstacleLayer = 1 << LayerMask.NameToLayer("Obstacle");
 
@@ -105,7 +117,7 @@ public class MonsterControl : MonoBehaviour {
 
         this.stats = MonsterStats.无;
         this.preStats = stats;
-        this.curHealth = this.health;
+        this.curHealth = this.health = prefabHealth;
 
         if (monsterGenerator != null)
         {

@@ -38,8 +38,14 @@ public class MonsterManager : MonoBehaviour
             SpawnManager.Instance.AddObjectToPool(monster.gameObject);
     }
 
+    /// <summary>
+    /// A monster whose health is gone, or a monster-kind obstacle cleared, is a kill; a monster
+    /// left behind (MonsterAttack.RecycleMonster) is not.
+    /// </summary>
     void OnMonsterDie(object sender, GameEvent evt)
     {
-        GameDataManager.addVal(G_DataType.CompareMonster, 1);
+        MonsterDieEvent die = (MonsterDieEvent)evt;
+        if (die.obstacleComp != null || die.monsterCtrl.CurHealth <= 0)
+            GameDataManager.addVal(G_DataType.CompareMonster, 1);
     }
 }

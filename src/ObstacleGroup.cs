@@ -363,7 +363,9 @@ public class ObstacleGroup : MonoBehaviour
 		
 		if(monsterObjs != null){
 			for(int i=monsterObjs.Length - 1; i >=0 ; i--){
-				if(monsterObjs[i] != null){
+				// A monster that died or was left behind has gone back to the pool already and may
+				// stand on another road now; only one still on this group goes back.
+				if(monsterObjs[i] != null && monsterObjs[i].transform.parent == Self){
 					SpawnManager.Instance.AddObjectToPool(monsterObjs[i]);
 					
 					//怪物 移除至怪物管理器

@@ -77,7 +77,7 @@ public class MonsterTests : TestScene
         Assert.Equal(life - 1, Player.life);
         StepUntil(() => !bomber.gameObject.activeSelf, 60);
         Assert.Equal(life - 1, Player.life);
-        Assert.Equal(1, Kills);
+        Assert.Equal(0, Kills);
         Assert.Equal(-1, MonsterManager.Instance.monsters.IndexOf(bomber.transform));
         Assert.Contains(bomber.gameObject, SpawnManager.Instance.objectDicPool["Bomber"]);
         Assert.DoesNotContain(log, l => l.StartsWith("Error"));
@@ -257,6 +257,25 @@ public class MonsterTests : TestScene
     }
 
     [Fact]
+    public void AMonsterKilledOnOneRoadAndReusedOnTheNextStaysThereWhenTheFirstIsPutAway()
+    {
+        StartEndless();
+        StepUntil(() => OnGround("Archer") != null && State(OnGround("Archer")) == "攻击", 200);
+        MonsterControl archer = OnGround("Archer");
+        GameObject road = archer.transform.parent.parent.parent.gameObject;
+        archer.SendMessage("OnHurt", 5f);
+        StepUntil(() => !archer.gameObject.activeSelf, 60);
+        StepUntil(() => archer.gameObject.activeSelf, 200);
+        Transform group = archer.transform.parent;
+        Assert.NotSame(road, group.parent.parent.gameObject);
+        StepUntil(() => AssetManager.Instance.dicArrys["Road_1_10"].Contains(road), 300);
+        Assert.True(archer.gameObject.activeSelf);
+        Assert.Same(group, archer.transform.parent);
+        Assert.Contains(archer.transform, MonsterManager.Instance.monsters);
+        Assert.DoesNotContain(archer.gameObject, SpawnManager.Instance.objectDicPool["Archer"]);
+    }
+
+    [Fact]
     public void DropsArePickedByWeightAmongEntriesUnlockedByLoops()
     {
         StartEndless();
@@ -341,6 +360,7 @@ public class MonsterTests : TestScene
 
         PlayerPrefs.SetInt("MonsterModelType", 1);
         imp = Spawn(1, 30);
+        Assert.Equal(3f, imp.health);
         Assert.True(Kept(imp, 4, 29));
         Step();
         Assert.NotNull(imp.DropItemShowPos.Find("MonsterDropItemShow(Clone)/20zuanshi(Clone)"));
