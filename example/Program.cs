@@ -103,7 +103,9 @@ public static class Program
             {
                 lastRoad = ground.newMap;
                 roadsAdded++;
-                Console.WriteLine("[host] road added: " + lastRoad.name + " at " + lastRoad.transform.position);
+                BossMonsterControl boss = lastRoad.GetComponentInChildren<BossMonsterControl>();
+                Console.WriteLine("[host] road added: " + lastRoad.name + " at " + lastRoad.transform.position
+                    + (boss != null ? " with the boss " + boss.name + " at " + boss.transform.position : ""));
             }
             if (frame % 30 == 0)
                 Console.WriteLine("[host] " + Status());

@@ -13,10 +13,13 @@ public static partial class SceneBuilder
     public const int LevelCount = 9;
 
     /// <summary>
-    /// Each level's layout: roads 10, 11, 10, then the end road 40 with the trigger at z 90.
+    /// Each level's layout: roads 10, 11, 10, then the end road 40 with the trigger at z 90; the
+    /// kill-boss level (7) starts with the boss roads.
     /// </summary>
-    public static MapContentArr[] LevelLayouts()
+    public static MapContentArr[] LevelLayouts(int level = 1)
     {
+        if (level == 7)
+            return new[] { Layout(1, Special(1, 10), Road(10, 1), Road(11, 1), Road(10, 1), Road(40, 1)) };
         return new[] { Layout(1, Road(10, 1), Road(11, 1), Road(10, 1), Road(40, 1)) };
     }
 
@@ -49,7 +52,7 @@ public static partial class SceneBuilder
         {
             GameObject level = Child(levels, "Level" + i);
             MapRandom map = level.AddComponent<MapRandom>();
-            map.mapContentArrList = LevelLayouts();
+            map.mapContentArrList = LevelLayouts(i);
             LevelInfo info = level.AddComponent<LevelInfo>();
             info.prefab = npc;
             info.npcShowDistance = 60;
@@ -91,6 +94,7 @@ public static partial class SceneBuilder
         for (int frame = 1; frame <= frames && screens.result == "" && !ui.isGameEnd; frame++)
         {
             Engine.Step(FrameTime);
+            PlayMonsters(frame);
             string t = "[host] t=" + Time.time.ToString("F1") + "s ";
             if (Master.GameState != state)
             {

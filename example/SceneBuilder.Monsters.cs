@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The monsters' area: monster prefabs (melee, ranged with a bullet, a melee one that bombs
-/// around when it dies) on the roads' plans, the boss on the boss road, the HP bar, the drop
-/// preview and MonsterDropManager; the host's monster printout and its missiles at the boss.
+/// around when it dies) on the roads' plans, the boss that the game puts on each boss road, the
+/// HP bar, the drop preview and MonsterDropManager; the host's monster printout and its missiles
+/// at the boss.
 /// </summary>
 public static partial class SceneBuilder
 {
@@ -40,13 +41,10 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
-    /// The plan's monsters as the editor saves them; the boss road holds the boss itself, tagged
-    /// so that the road's pool strips it.
+    /// The plan's monsters as the editor saves them.
     /// </summary>
     static partial void PlanMonsters(string roadName, ObstacleGroup group)
     {
-        if (roadName == "Road_1_667")
-            MakeBoss(Child(group.transform.parent.parent.gameObject, "Boss4"));
         float[] plan;
         if (!monsterPlans.TryGetValue(roadName, out plan))
             return;
@@ -112,8 +110,9 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
-    /// The boss (id 4) on root: its Animator's state table (ShowAnim, HurtAnim, DeadAnim...), 100
-    /// health, hits of 2 every two seconds within 15.
+    /// The boss (id 4) on root, at 60 along its road, tagged so that the road's pool strips it:
+    /// its Animator's state table (ShowAnim, HurtAnim, DeadAnim...), 100 health, hits of 2 every
+    /// two seconds within 15.
     /// </summary>
     static GameObject MakeBoss(GameObject root)
     {
@@ -190,11 +189,11 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
-    /// Scene 1 runs road 10, then the boss roads at speed 20.
+    /// Scene 1 runs the boss roads at speed 20 until a boss is beaten, then road 10, and again.
     /// </summary>
     public static void LeadToBoss()
     {
-        GroundManager.Instance.mapRandom.mapContentArrList = new[] { Layout(1, Road(10, 1), Special(1, 20)) };
+        GroundManager.Instance.mapRandom.mapContentArrList = new[] { Layout(1, Special(1, 20), Road(10, 1)) };
     }
 
     static float lastLife;

@@ -58,6 +58,8 @@ public class BossMonsterControl : MonoBehaviour {
 	private AudioSource audioSource;
 	
 	private float curHealth;
+	// The prefab's health, which Init restores on reuse.
+	private float prefabHealth;
 	private BossMonsterStats stats;
 	private BossMonsterStats preStats;
 	private int obstacleLayer;
@@ -82,8 +84,17 @@ public class BossMonsterControl : MonoBehaviour {
 	private void Awake() {
 		self = transform;
 		curHealth = health;
+		prefabHealth = health;
 		audioSource = MusicManager.instance.audio;
 		obstacleLayer = 1<<LayerMask.NameToLayer("Obstacle");
+	}
+	
+	/// <summary>
+	/// A boss still on its road when the road is pooled goes with it (AssetManager.AddToRoadPool)
+	/// and leaves the ground.
+	/// </summary>
+	private void OnDestroy() {
+		if (MonsterManager.Instance != null) MonsterManager.Instance.monsters.Remove(self);
 	}
 	
 	/// <summary>
@@ -99,6 +110,7 @@ public class BossMonsterControl : MonoBehaviour {
 		
 		stats = BossMonsterStats.无;
 		preStats = stats;
+		curHealth = health = prefabHealth;
 		if (monsterGenerator != null)
 		{
 			// Health grows 50% per loop and is capped at three loops, e.g. base 10 with looptimes
@@ -542,6 +554,11 @@ public class BossMonsterControl : MonoBehaviour {
 		if (deadHideObj != null) deadHideObj.SetActive(false);
 		if (attackTip != null) attackTip.SetActive(false);
 		animator.SetTrigger("DeadAnimTrigger");
+		// The boss counts for the kill goals (KillBoss), and the roads after it come from the
+		// layout again.
+		GameDataManager.addVal(G_DataType.CompareMonster, 1);
+		if (GroundManager.Instance.groundType == GroundType.Boss)
+			GroundManager.Instance.groundType = GroundType.Normal;
 		
 		if (ExploreEffect != null) {
 			GameObject go = (GameObject)Instantiate(ExploreEffect, ExploreEffectTrans.position, ExploreEffectTrans.rotation);

@@ -21,7 +21,12 @@ public class GameControl : MonoBehaviour
     void Start()
     {
         if (isLevelMode)
+        {
             GroundManager.Instance.InitLevelModel(levelID);
+            // A level counts from 0, not from what the saved game kept from the last run.
+            GameDataManager.setVal(G_DataType.GetPickup, 0);
+            GameDataManager.setVal(G_DataType.CompareMonster, 0);
+        }
         AssetManager.Instance.LoadAsset(OnAssetLoaded);
     }
 

@@ -313,6 +313,19 @@ public class GroundManager : MonoBehaviour
                 // Boss roads use mapConfig from the last normal layout, so Boss mode needs a prior
                 // normal entry or mapConfig is null.
                 InitMapData(newMap, 1, mapConfig.speeds[speedID]);
+                // The scene's boss (bossPrefabs[sceneID - 1]) stands on the boss road at its
+                // prefab's place, joined as ObstacleGroup joins a monster.
+                GameObject boss = SpawnManager.Instance.GetBossObject(mapConfig.sceneID);
+                if (boss != null)
+                {
+                    Transform place = SpawnManager.Instance.bossPrefabs[mapConfig.sceneID - 1].transform;
+                    boss.transform.parent = newMap.transform;
+                    boss.transform.localPosition = place.localPosition;
+                    boss.transform.localRotation = place.localRotation;
+                    boss.SetActive(true);
+                    boss.GetComponent<BossMonsterControl>().Init(null, null, 0);
+                    MonsterManager.Instance.AddMonsterInGround(boss.transform);
+                }
                 break;
             case GroundType.PetBoss:
                 newMap = AssetManager.Instance.GetBossRoad();

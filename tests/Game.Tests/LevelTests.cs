@@ -100,6 +100,23 @@ public class LevelTests : TestScene
     }
 
     [Fact]
+    public void ALevelCountsFromZeroAndTheKillBossLevelIsWonByTheBossesDeath()
+    {
+        GameDataManager.setVal(G_DataType.GetPickup, 15);
+        GameDataManager.setVal(G_DataType.CompareMonster, 3);
+        StartLevel(7);
+        Step(2);
+        Assert.Equal(0, GameDataManager.getVali(G_DataType.GetPickup));
+        Assert.False(Level.isComplete);
+
+        BossMonsterControl boss = GroundManager.Instance.curGround.nextGround.GetComponentInChildren<BossMonsterControl>();
+        StepUntil(() => { boss.OnHurt(100); return Level.isComplete; }, 300);
+        Assert.Equal(1, GameDataManager.getVali(G_DataType.CompareMonster));
+        StepUntil(() => Screens.result != "", 200);
+        Assert.Equal("Finish", Screens.result);
+    }
+
+    [Fact]
     public void ObstaclesClearedInAGetObstacleLevelCountForItsGoal()
     {
         StartLevel(2);

@@ -275,6 +275,40 @@ public class MonsterTests : TestScene
         Assert.DoesNotContain(archer.gameObject, SpawnManager.Instance.objectDicPool["Archer"]);
     }
 
+    /// <summary>
+    /// The boss on the newest road, once shown, takes two missiles; in the drop mode it stands
+    /// still.
+    /// </summary>
+    static BossMonsterControl BeatBossAhead()
+    {
+        BossMonsterControl boss = GroundManager.Instance.newMap.GetComponentInChildren<BossMonsterControl>();
+        StepUntil(() => State(boss) == "待机", 900);
+        Missile(boss.monsterTrans);
+        Missile(boss.monsterTrans);
+        return boss;
+    }
+
+    [Fact]
+    public void EachBossRoadGetsTheScenesBossWhoseDeathCountsPaysAndLetsTheLayoutGoOn()
+    {
+        PlayerPrefs.SetInt("LEVEL", 1);
+        PlayerPrefs.SetInt("GE_IsGuide", -2);
+        SceneBuilder.BuildEndless();
+        SceneBuilder.LeadToBoss();
+        StepUntil(() => GroundManager.Instance.newMap != null, 300);
+        BossMonsterControl boss = BeatBossAhead();
+        Assert.Equal("Boss4", boss.name);
+        Assert.Equal(new Vector3(0, 0, 160), boss.transform.position);
+        Assert.Equal(1, Kills);
+        Assert.Equal(20, ItemManager.instance.GetItem(1502).Count);
+        StepUntil(() => GroundManager.Instance.newMap.name == "Road_1_10", 600);
+        StepUntil(() => GroundManager.Instance.newMap.name == "Road_1_667", 150);
+        Assert.Same(boss, BeatBossAhead());
+        Assert.Equal(2, Kills);
+        Assert.Contains(boss.transform, MonsterManager.Instance.monsters);
+        Assert.DoesNotContain(MonsterManager.Instance.monsters, m => m == null);
+    }
+
     [Fact]
     public void DropsArePickedByWeightAmongEntriesUnlockedByLoops()
     {
