@@ -29,10 +29,14 @@ public static class Program
                 // Turret shots cost batteries (item 2); the player holds 300.
                 PlayerPrefs.SetInt("TestGun", -2);
                 PlayerPrefs.SetInt("Item2", 300);
+                // The player's FlyByPet (item 103) is at level 2.
+                PlayerPrefs.SetInt("ItemLevel103", 2);
                 SceneBuilder.BuildEndless();
                 if (Array.IndexOf(args, "boss") >= 0)
                     SceneBuilder.LeadToBoss();
                 RunEndless(frames);
+                if (Array.IndexOf(args, "tutorial") >= 0)
+                    RunAgain();
                 return 0;
             case "level":
             case "activity":
@@ -86,17 +90,30 @@ public static class Program
     }
 
     /// <summary>
-    /// Steps the endless run, printing each road added and a status line every second.
+    /// Steps the endless run, printing the loading's percent as it climbs, each road added and a
+    /// status line every second. On the tutorial roads a skill tap every three seconds; the UI's
+    /// other taps play from frame 276 on once the tutorial roads are over.
     /// </summary>
     static void RunEndless(int frames)
     {
         GameObject lastRoad = null;
-        int roadsAdded = 0;
+        int roadsAdded = 0, tapShift = 0;
+        float loaded = -1, cd = 0;
         SceneBuilder.Run(frames, frame =>
         {
             PlaySwipes(frame);
             SceneBuilder.PlayTurret(frame);
-            SceneBuilder.PlaySkills(frame);
+            RowingUIGameInterface ui = (RowingUIGameInterface)LTUIInterface.instance.gameInterface;
+            if (ui != null && ui.getLoadAssetPercent() != loaded)
+                Console.WriteLine("[host] UI getLoadAssetPercent " + (loaded = ui.getLoadAssetPercent()).ToString("F2"));
+            if (TutorialManager.Instance.IsTutorial)
+            {
+                tapShift = frame - 275;
+                if (frame % 90 == 0 && Master.IsGameRun)
+                    Console.WriteLine("[host] UI on the tutorial roads: UseSkill(1, 2) " + ui.UseSkill(1, 2, ref cd) + ", isTutorial " + ui.isTutorial());
+            }
+            else
+                SceneBuilder.PlaySkills(frame - tapShift);
             SceneBuilder.PlayMonsters(frame);
             GroundManager ground = GroundManager.Instance;
             if (ground.newMap != null && ground.newMap != lastRoad)
@@ -113,6 +130,19 @@ public static class Program
         Console.WriteLine("[host] obstacles shown " + HostTally.shown + ", put away " + HostTally.hidden
             + ", props got " + DynamicData.UsePropTime + ", coins collected " + HostTally.coins);
         Console.WriteLine("[host] " + SceneBuilder.MonsterStatus());
+    }
+
+    /// <summary>
+    /// The player starts again in the same saved game: the scene is built anew and its first roads
+    /// printed.
+    /// </summary>
+    static void RunAgain()
+    {
+        Engine.Reset(true);
+        SceneBuilder.BuildEndless();
+        SceneBuilder.Run(150);
+        Console.WriteLine("[host] second run in the same saved game: isTutorial " + ((RowingUIGameInterface)LTUIInterface.instance.gameInterface).isTutorial()
+            + ", roads" + SceneBuilder.Roads(GroundManager.Instance.FirstGround.GetComponent<Ground>()) + "; " + Status());
     }
 
     public static string Status()

@@ -4,11 +4,13 @@ using UnityEngine;
 /// <summary>
 /// The skills' parts: the pet model, the helpers' slots beside the ship and the helper, the skill
 /// CG prefabs, the pet skill sound, the role models, the pet boss order, the opening camera and
-/// the pet boss; the host's play of the UI's taps on the game in the endless run.
+/// the pet boss (obstacle 6, in plan 17 of the pet boss road); the host's play of the UI's taps on
+/// the game in the endless run.
 /// </summary>
 public static partial class SceneBuilder
 {
-    static GameObject petBoss;
+    static bool onPetBossRoad;
+    static float flightStart;
     /// <summary>
     /// The frames of the UI's skill taps and the skills (1 SpeedUp, 2 RideDriver, 3 FlyByPet,
     /// 4 GrowUp, 5 UseMagnet, 6 ClearObstacle); each CG pauses the run for a second.
@@ -54,15 +56,31 @@ public static partial class SceneBuilder
             }
             parts.managers.AddComponent<RoleManager>().roleModels = roles;
             parts.managers.AddComponent<PetBossObstacleManager>().bossIDs = new int[] { 3, 5 };
-        }
-        else
-        {
-            new GameObject("开场_飞船地球摄像机").AddComponent<LevelCGCtrl>();
-            petBoss = Engine.MakePrefab(new GameObject("PetBoss"));
+            GameObject petBoss = Engine.MakePrefab(new GameObject("PetBoss"));
             petBoss.tag = "Boss";
             petBoss.layer = LayerMask.NameToLayer("Npc");
             petBoss.AddComponent<BoxCollider>().size = new Vector3(8, 4, 2);
             petBoss.AddComponent<PetBossCtrl>();
+            petBoss.AddComponent<ObstacleComponent>().obstacleID = 6;
+            Array.Resize(ref parts.spawn.prefabs, 6);
+            parts.spawn.prefabs[5] = petBoss;
+            // The pet boss road's plan 17, the one GroundManager gives it, holds the pet boss 30
+            // ahead; plans 2-16 are empty.
+            GameObject plans = ((GameObject)Resources.Load("Scene1/Road_1_667")).transform.Find("Obstacles").gameObject;
+            for (int i = 2; i <= 17; i++)
+                Child(plans, i + "-plan");
+            ObstacleGroup group = plans.transform.Find("17-plan").gameObject.AddComponent<ObstacleGroup>();
+            group.obstacleInfoList = new[] { new ObstacleComponentFieldInfo { obstacleID = 6, localPosition = new Vector3(0, 1, 30) } };
+            group.propSpawnInfos = new PropSpawnInfo[0];
+            group.pickupSpawnGroupInfos = new PickupSpawnGroupInfo[0];
+            group.monsterInfoList = new MonsterFieldInfo[0];
+            plans.transform.parent.GetComponent<Obstacles>().InitObstacleGroups();
+        }
+        else
+        {
+            new GameObject("开场_飞船地球摄像机").AddComponent<LevelCGCtrl>();
+            onPetBossRoad = false;
+            flightStart = -1;
         }
     }
 
@@ -97,12 +115,11 @@ public static partial class SceneBuilder
                 ui.ReverseGameState();
                 Print("SaveGameStateAndPause: " + saved + ", ReverseGameState: " + Master.GameState);
                 break;
-            case 284: case 370:
-                GroundManager.Instance.EnterPetBossModel(frame == 284);
+            case 284:
+                GroundManager.Instance.EnterPetBossModel(true);
+                onPetBossRoad = true;
                 GameObject road = GroundManager.Instance.newMap;
-                if (frame == 284)
-                    UnityEngine.Object.Instantiate(petBoss, road.transform.TransformPoint(new Vector3(0, 1, 30)), road.transform.rotation);
-                Print("EnterPetBossModel(" + (frame == 284) + "): next road " + road.name + " at " + road.transform.position + ", GetNextBossId " + ui.GetNextBossId());
+                Print("EnterPetBossModel(True): next road " + road.name + " at " + road.transform.position + ", GetNextBossId " + ui.GetNextBossId());
                 break;
             case 525:
                 PlayerPrefs.SetInt("PetIndex", 0);
@@ -146,6 +163,18 @@ public static partial class SceneBuilder
                 Print("PlayRoleFailAnim: failed " + player.playerAnimCtrl.animator.GetBool("FailedTrigger"));
                 break;
         }
+        if (onPetBossRoad && GroundManager.Instance.groundType != GroundType.PetBoss)
+        {
+            onPetBossRoad = false;
+            Print("the pet boss is beaten: the pet boss road ends, roads from the player's on:" + Roads(GroundManager.Instance.curGround) + ", GetNextBossId " + ui.GetNextBossId());
+        }
+        // A flight starts and ends with the player's StopFly timer.
+        if (player.IsInvoking("StopFly") != (flightStart >= 0))
+        {
+            if (flightStart >= 0)
+                Print("flight over: FlyByPet (item level " + ItemManager.instance.GetItem(103).Level + ") lasted " + (Time.time - flightStart).ToString("F1") + " s");
+            flightStart = flightStart >= 0 ? -1 : Time.time;
+        }
         int tap = Array.IndexOf(skillFrames, frame);
         if (tap >= 0)
             Print("UseSkill(" + skillIDs[tap] + ", 2) " + ui.UseSkill(skillIDs[tap], 2, ref value) + ": cd " + value + ", IsSkilling " + ui.IsSkilling());
@@ -154,6 +183,17 @@ public static partial class SceneBuilder
                 + ", scale " + player.transform.localScale.x + ", riding " + player.playerAnimCtrl.animator.GetBool("IsRide")
                 + ", shield " + player.attackCtrl.isShield + ", pet boss " + (PetBossCtrl.Instance != null ? PetBossCtrl.Instance.health.ToString() : "-")
                 + ", next boss " + ui.GetNextBossId());
+    }
+
+    /// <summary>
+    /// The names of the road and those chained after it.
+    /// </summary>
+    public static string Roads(Ground road)
+    {
+        string names = "";
+        for (; road != null; road = road.nextGround)
+            names += " " + road.name;
+        return names;
     }
 
     static void Print(string line)

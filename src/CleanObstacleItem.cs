@@ -29,9 +29,7 @@ public class CleanObstacleItem : MonoBehaviour {
         }
         else
         {
-            // Translate works in local space by default, so the stored forward is applied again
-            // relative to the current rotation.
-            tr.Translate(moveDir * Time.deltaTime * speed);
+            tr.Translate(moveDir * Time.deltaTime * speed, Space.World);
         }
     }
 

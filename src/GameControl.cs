@@ -22,6 +22,8 @@ public class GameControl : MonoBehaviour
     {
         if (isLevelMode)
             GroundManager.Instance.InitLevelModel(levelID);
+        if (LTUIInterface.instance != null)
+            LTUIInterface.instance.RegisterGameInterface(new RowingUIGameInterface());
         AssetManager.Instance.LoadAsset(OnAssetLoaded);
     }
 
@@ -38,8 +40,6 @@ public class GameControl : MonoBehaviour
         ActivityManager.Instance.Initialize();
         if (isLevelMode)
             LevelModelManager.Instance.Initialize();
-        if (LTUIInterface.instance != null)
-            LTUIInterface.instance.RegisterGameInterface(new RowingUIGameInterface());
         Master.GameState = GameState.Running;
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An item of the item table; the count the player holds is saved game data.
+/// An item of the item table; the count the player holds and its level are saved game data.
 /// </summary>
 [System.Serializable]
 public class Item
@@ -12,7 +12,14 @@ public class Item
     /// For a skill item, the SkillManager method that runs the skill.
     /// </summary>
     public string commond = "";
-    public int Level = 1;
+    /// <summary>
+    /// The player's level of the item, saved as the count is; 1 when none is saved.
+    /// </summary>
+    public int Level
+    {
+        get { return PlayerPrefs.GetInt("ItemLevel" + id, 1); }
+        set { PlayerPrefs.SetInt("ItemLevel" + id, value); }
+    }
 
     public int Count
     {

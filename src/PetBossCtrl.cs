@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The pet boss on the pet boss road.
+/// The pet boss, an obstacle of the pet boss road's plan.
 /// </summary>
 public class PetBossCtrl : MonoBehaviour
 {
@@ -19,8 +19,8 @@ public class PetBossCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Hurt by a clearing item; at no health the boss is beaten and goes, and the next boss is
-    /// the one after it.
+    /// Hurt by a clearing item; at no health the boss is beaten and goes, the pet boss road ends,
+    /// and the next boss is the one after it.
     /// </summary>
     public void OnSkillHurt()
     {
@@ -28,6 +28,7 @@ public class PetBossCtrl : MonoBehaviour
         if (health <= 0)
         {
             PetBossObstacleManager.Instance.bossIndex++;
+            GroundManager.Instance.EnterPetBossModel(false);
             Destroy(gameObject);
         }
     }

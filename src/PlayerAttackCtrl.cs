@@ -41,7 +41,7 @@ public class PlayerAttackCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Monsters' hits are blocked for shieldTime seconds.
+    /// Monsters' hits are blocked for shieldTime seconds, and while the shield prop still runs.
     /// </summary>
     public void UseSuperShield()
     {
@@ -52,7 +52,7 @@ public class PlayerAttackCtrl : MonoBehaviour
 
     void CloseShield()
     {
-        isShield = false;
+        isShield = GetComponent<SkillControl>().IsInvoking("DestroyShield");
     }
 
     /// <summary>

@@ -70,7 +70,8 @@ public class SkillControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Monsters' hits are blocked until DestroyShield or for duration seconds.
+    /// Monsters' hits are blocked until DestroyShield or for duration seconds, and while the super
+    /// shield still runs.
     /// </summary>
     public void EquipShield(float duration)
     {
@@ -82,7 +83,7 @@ public class SkillControl : MonoBehaviour
     public void DestroyShield()
     {
         CancelInvoke("DestroyShield");
-        PlayerControl.Instance.attackCtrl.isShield = false;
+        PlayerControl.Instance.attackCtrl.isShield = PlayerControl.Instance.attackCtrl.IsInvoking("CloseShield");
     }
 
     /// <summary>

@@ -16,8 +16,8 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The tutorial roads end when the player runs onto the road after the last of them; in level
-    /// mode the level starts counting then.
+    /// The tutorial roads end when the player runs onto the road after the last of them: the saved
+    /// flag says the tutorial is done, and in level mode the level starts counting then.
     /// </summary>
     void Update()
     {
@@ -28,6 +28,7 @@ public class TutorialManager : MonoBehaviour
             if (preGround != null && preGround.gameObject == roads[roads.Length - 1])
             {
                 isTutorial = false;
+                PlayerPrefs.SetInt("Tutorial", 0);
                 if (GameControl.Instance.isLevelMode)
                     LevelModelManager.Instance.StartLevelAfterTutorial();
             }

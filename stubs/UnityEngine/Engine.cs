@@ -63,9 +63,10 @@ namespace UnityEngine
         /// <summary>
         /// Starts over: destroys every live object (OnDisable/OnDestroy run), drops prefabs,
         /// Resources, PlayerPrefs, Input, pending coroutines/invokes/destroys, sets Time to 0,
-        /// Random to its default seed, and Screen/Application/SystemInfo to their defaults.
+        /// Random to its default seed, and Screen/Application/SystemInfo to their defaults. With
+        /// keepPlayerPrefs the saved game stays, as when the player starts the scene again.
         /// </summary>
-        public static void Reset()
+        public static void Reset(bool keepPlayerPrefs = false)
         {
             if (inFrame) throw new InvalidOperationException("Engine.Reset called from inside a frame.");
             foreach (GameObject g in objects.ToArray())
@@ -83,7 +84,7 @@ namespace UnityEngine
             Scheduler.Clear();
             Physics.ClearPairs();
             Resources.Clear();
-            PlayerPrefs.DeleteAll();
+            if (!keepPlayerPrefs) PlayerPrefs.DeleteAll();
             Input.Clear();
             Time.Reset();
             Random.InitState(Random.DefaultSeed);

@@ -309,7 +309,7 @@ public class LevelTests : TestScene
             RoadAssetInfo[] infos = LevelConfigManager.Instance.transform.Find("Level" + (i + 1)).GetComponents<RoadAssetInfo>();
             Assert.Single(infos);
             Assert.Same(infos[0], LevelConfigManager.Instance.roadAssetInfos[i]);
-            Assert.Equal(new[] { 3, 0, 0, 0, 0 }, infos[0].spawnObstacleNum);
+            Assert.Equal(new[] { 3, 0, 0, 0, 0, 0 }, infos[0].spawnObstacleNum);
         }
         StepUntil(() => Master.GameState == GameState.Running, 300);
         Assert.Equal(6, SpawnManager.Instance.objectDicPool["Rock"].Count);

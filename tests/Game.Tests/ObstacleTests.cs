@@ -281,6 +281,21 @@ public class ObstacleTests : TestScene
         Assert.Null(GameObject.Find("Award(Clone)"));
     }
 
+    [Fact]
+    public void OnATurnedRoadTheCleaningItemFliesAlongThePlayersHeading()
+    {
+        StartEndless();
+        Transform player = PlayerControl.Instance.transform;
+        StepUntil(() => player.eulerAngles.y > 80f, 600);
+        GameObject rock = SpawnManager.Instance.GetObjectFromPool(1);
+        rock.transform.parent = null;
+        rock.transform.position = player.position + player.forward * 25;
+        rock.SetActive(true);
+        PlayerControl.Instance.GetComponent<SkillControl>().CleanObstacle();
+        Step(15);
+        Assert.False(rock.activeSelf);
+    }
+
     [Theory]
     [InlineData(-2, false)]
     [InlineData(0, true)]

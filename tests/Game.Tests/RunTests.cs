@@ -139,13 +139,25 @@ public class RunTests : TestScene
     }
 
     [Fact]
-    public void TutorialRoadsComeFirstThenTheNormalLayout()
+    public void TutorialRoadsComeFirstThenTheNormalLayoutAndOnceOverTheTutorialIsDoneForGood()
     {
         PlayerPrefs.SetInt("Tutorial", 1);
         StartEndless();
         List<GameObject> roads = StepRoads(200);
         Assert.Equal(new[] { "Tutorial_1(Clone)", "Tutorial_2(Clone)", "Tutorial_3(Clone)", "Road_1_10" }, roads.GetRange(0, 4).ConvertAll(r => r.name));
         Assert.Equal(GroundType.Normal, GroundManager.Instance.groundType);
+        RowingUIGameInterface ui = (RowingUIGameInterface)LTUIInterface.instance.gameInterface;
+        float value = 0;
+        Assert.False(ui.UseProp(PropType.Magnet, ref value));
+        StepUntil(() => !TutorialManager.Instance.IsTutorial, 900);
+        Assert.False(ui.isTutorial());
+        Assert.True(ui.UseProp(PropType.Magnet, ref value));
+        Assert.True(ui.UseSkill(1, 1, ref value));
+
+        Engine.Reset(true);
+        StartEndless();
+        Assert.False(TutorialManager.Instance.IsTutorial);
+        Assert.Equal("Road_1_10", GroundManager.Instance.curGround.nextGround.name);
     }
 
     [Fact]

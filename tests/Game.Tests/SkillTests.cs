@@ -47,6 +47,7 @@ public class SkillTests : TestScene
     [Fact]
     public void EachSkillCallsItsCommondAndAfterTheRoleCGItsEffectRunsForItsDuration()
     {
+        PlayerPrefs.SetInt("ItemLevel103", 2);
         StartEndless();
         List<string> skills = new List<string>();
         GameEventDispatcher.addEventListener(UsePetSkillEvent.Name, (s, e) => skills.Add(((UsePetSkillEvent)e).skillType + " " + ((UsePetSkillEvent)e).duration));
@@ -71,12 +72,12 @@ public class SkillTests : TestScene
         Assert.False(coin.activeSelf);
         UseSkill(6, 1, 30);
         Assert.NotNull(GameObject.Find("CleanObstacleItem(Clone)"));
-        Assert.Equal(new[] { "GrowUp 8.8", "FLY_BY_PET 8", "SPEEDUP 10", "RIDE_DRIVER 10", "MAGNET 10", "CLEANOBSTACLE 3" }, skills);
+        Assert.Equal(new[] { "GrowUp 8.8", "FLY_BY_PET 8.8", "SPEEDUP 10", "RIDE_DRIVER 10", "MAGNET 10", "CLEANOBSTACLE 3" }, skills);
 
         StepUntil(() => Player.transform.localScale == Vector3.one, 300);
         Assert.InRange(Time.time - grow, 8.79f, 8.84f);
         StepUntil(() => Player.transform.position.y < 6, 300);
-        Assert.InRange(Time.time - fly, 8f, 8.07f);
+        Assert.InRange(Time.time - fly, 8.8f, 8.87f);
         StepUntil(() => Player.characterState.speed == 20, 300);
         Assert.InRange(Time.time - acc, 9.99f, 10.04f);
         StepUntil(() => !animator.GetBool("IsRide"), 300);
@@ -145,6 +146,8 @@ public class SkillTests : TestScene
         PlayerPrefs.SetInt("Tutorial", 1);
         SceneBuilder.BuildEndless();
         Assert.False(SkillManager.Instance.canUseSkill);
+        Step();
+        Assert.InRange(UI.getLoadAssetPercent(), 0.1f, 0.8f);
         StepUntil(() => Master.IsGameRun, 300);
         int skills = 0;
         GameEventDispatcher.addEventListener(UsePetSkillEvent.Name, (s, e) => skills++);
@@ -200,44 +203,49 @@ public class SkillTests : TestScene
         Assert.True(Player.attackCtrl.isShield);
         SkillManager.Instance.EndProp(PropType.Shield);
         Assert.False(Player.attackCtrl.isShield);
+        UI.UseSuperShield();
+        Step(30);
         UI.UseProp(PropType.Shield, ref duration);
         float start = Time.time;
+        StepUntil(() => !Player.attackCtrl.isShield, 320);
+        Assert.InRange(Time.time - start, 9.99f, 10.04f);
+        UI.UseSuperShield();
+        UI.UseProp(PropType.Shield, ref duration);
+        SkillManager.Instance.EndProp(PropType.Shield);
+        start = Time.time;
         StepUntil(() => !Player.attackCtrl.isShield, 320);
         Assert.InRange(Time.time - start, 9.99f, 10.04f);
     }
 
     [Fact]
-    public void ThePetBossRoadTakesTheRoadsAheadOutAndEachClearingItemHurtsTheBossOnce()
+    public void ThePetBossComesWithItsRoadsPlanEachClearingItemHurtsItOnceAndBeatingItEndsTheRoad()
     {
         StartEndless();
         GroundManager ground = GroundManager.Instance;
         Ground ahead = ground.curGround.nextGround;
         Assert.Equal(3, UI.GetNextBossId());
         ground.EnterPetBossModel(true);
-        Assert.Equal("Road_1_667", ground.newMap.name);
-        Assert.Equal(ground.curGround.nextGround.gameObject, ground.newMap);
+        Ground bossRoad = ground.curGround.nextGround;
+        Assert.Equal("Road_1_667", bossRoad.name);
         Assert.Equal(10000f, ahead.transform.position.y);
 
-        GameObject boss = new GameObject("PetBoss");
-        boss.tag = "Boss";
-        boss.transform.position = Player.transform.position + new Vector3(0, 1, 30);
-        boss.AddComponent<BoxCollider>().size = new Vector3(8, 4, 2);
-        PetBossCtrl ctrl = boss.AddComponent<PetBossCtrl>();
+        StepUntil(() => PetBossCtrl.Instance != null, 30);
+        PetBossCtrl ctrl = PetBossCtrl.Instance;
+        Assert.Equal(bossRoad.transform.TransformPoint(new Vector3(0, 1, 30)), ctrl.transform.position);
         SkillControl skills = Player.GetComponent<SkillControl>();
         skills.CleanObstacle();
-        Step(30);
+        Step(45);
         Assert.Equal(50f, ctrl.health);
+        Assert.Equal(GroundType.PetBoss, ground.groundType);
         skills.CleanObstacle();
-        Step(30);
-        Assert.True(PetBossCtrl.Instance == null);
+        Step(45);
+        Assert.True(ctrl == null);
         Assert.Equal(5, UI.GetNextBossId());
+        Assert.Equal(GroundType.Normal, ground.groundType);
+        Assert.Equal(10000f, bossRoad.transform.position.y);
+        Assert.Equal("Road_1_11", ground.curGround.nextGround.name);
         PetBossObstacleManager.Instance.bossIndex = 2;
         Assert.Equal(-1, UI.GetNextBossId());
-
-        Ground bossRoad = ground.curGround.nextGround;
-        ground.EnterPetBossModel(false);
-        Assert.Equal(10000f, bossRoad.transform.position.y);
-        Assert.Equal("Road_1_11", ground.newMap.name);
         Assert.DoesNotContain(log, l => l.StartsWith("Error"));
     }
 
