@@ -27,6 +27,8 @@ public class GameControl : MonoBehaviour
             GameDataManager.setVal(G_DataType.GetPickup, 0);
             GameDataManager.setVal(G_DataType.CompareMonster, 0);
         }
+        if (LTUIInterface.instance != null)
+            LTUIInterface.instance.RegisterGameInterface(new RowingUIGameInterface());
         AssetManager.Instance.LoadAsset(OnAssetLoaded);
     }
 
@@ -43,8 +45,6 @@ public class GameControl : MonoBehaviour
         ActivityManager.Instance.Initialize();
         if (isLevelMode)
             LevelModelManager.Instance.Initialize();
-        if (LTUIInterface.instance != null)
-            LTUIInterface.instance.RegisterGameInterface(new RowingUIGameInterface());
         Master.GameState = GameState.Running;
     }
 }
