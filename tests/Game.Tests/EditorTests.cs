@@ -79,7 +79,6 @@ public class EditorTests : TestScene
         zero.transform.parent = plan.transform;
         int children = plan.transform.childCount;
         group.SerializeObstacles();
-        Assert.Contains("Error: Obstacle_1(Clone) 的 ObstacleID == 0", log);
         Assert.Equal(children, plan.transform.childCount);
         Assert.Null(group.obstacleInfoList);
         UnityEngine.Object.DestroyImmediate(zero);

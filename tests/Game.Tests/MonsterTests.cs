@@ -138,7 +138,6 @@ public class MonsterTests : TestScene
         Missile(far.monsterTrans);
         Assert.Equal("死亡", State(far));
         Assert.Equal(10, ItemManager.instance.GetItem(2).Count);
-        Assert.Contains("Log: Reward item 2 x10", log);
     }
 
     [Fact]

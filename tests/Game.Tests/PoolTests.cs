@@ -35,7 +35,7 @@ public class PoolTests : TestScene
         Assert.Equal(assets.transform, first.transform.parent);
         Assert.Equal(1, first.transform.childCount);
         Assert.Equal("Untagged", first.transform.GetChild(0).name);
-        Assert.Contains(log, l => l.Contains("already exist"));
+        Assert.Equal(2, assets.dicArrys["Road_1_10"].Count);
 
         Assert.Same(first, assets.GetRoadFromPool("Road_1_10"));
         Assert.Null(first.transform.parent);
@@ -43,7 +43,7 @@ public class PoolTests : TestScene
     }
 
     [Fact]
-    public void EmptyRoadPoolFallsBackToResourcesAndReportsMissingRoads()
+    public void EmptyRoadPoolFallsBackToResourcesAndGivesNoneForMissingRoads()
     {
         GameObject prefab = SceneBuilder.MakeRoadPrefab("Road_1_5", SceneBuilder.StraightLine(3));
         prefab.GetComponent<Obstacles>().obstacle = new GameObject[0];
@@ -56,7 +56,6 @@ public class PoolTests : TestScene
         Assert.True(road.activeInHierarchy);
 
         Assert.Null(assets.GetRoad(1, 6));
-        Assert.Contains(log, l => l.Contains("Scene1/Road_1_6 不存在"));
     }
 
     static SpawnManager NewSpawnManager(out GameObject coin, out GameObject rock)

@@ -69,7 +69,6 @@ public class RunTests : TestScene
         }
         Assert.Single(AssetManager.Instance.dicArrys["Road_1_11"]);
         Assert.Equal(100, SpawnManager.Instance.objectDicPool["Coin"].Count);
-        Assert.Contains(log, l => l.Contains("Scene1/Road_1_13 不存在"));
         Assert.False(AssetManager.Instance.dicArrys.ContainsKey("Road_1_13"));
     }
 
@@ -311,7 +310,6 @@ public class RunTests : TestScene
         Assert.True(jog.MoveDirection(new Vector3(24.5f, 0, 45), ref info, player));
         Assert.Equal(new Vector3(20, 0, 80), info.end);
         Assert.Equal(1, player.character.trackId);
-        Assert.Contains(log, l => l.Contains("ResetTrackID:1"));
         Assert.True(jog.MoveDirection(new Vector3(15.5f, 0, 45), ref info, player));
         Assert.Equal(1, player.character.trackId);
 

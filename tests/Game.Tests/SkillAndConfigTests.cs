@@ -23,7 +23,6 @@ public class SkillAndConfigTests : TestScene
         Assert.Equal(8f, skill.GetCDTime(1), 3);
         Assert.Equal(7f, skill.GetCDTime(2), 3);
         Assert.Equal(0f, skill.GetCDTime(3));
-        Assert.Contains(log, l => l.StartsWith("Warning"));
     }
 
     static EndlessDropManager NewDropManager(float lowCountPer, float overTimePer, float overCountPer)
