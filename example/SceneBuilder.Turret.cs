@@ -88,7 +88,7 @@ public static partial class SceneBuilder
         GameObject target = new GameObject(name);
         target.layer = LayerMask.NameToLayer("Obstacle");
         target.transform.position = position;
-        target.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        target.AddComponent<BoxCollider>().size = new Vector3(3, 2, 1);
         target.AddComponent<AudioSource>();
         AttackPointCtrl ctrl = target.AddComponent<AttackPointCtrl>();
         ctrl.animator = target.AddComponent<Animator>();
