@@ -11,7 +11,8 @@ public static class Program
     public static int Main(string[] args)
     {
         string scene = args.Length > 0 && !int.TryParse(args[0], out _) ? args[0] : "endless";
-        int frames = 900;
+        // With the tutorial, 50 seconds: its roads take 20.
+        int frames = Array.IndexOf(args, "tutorial") >= 0 ? 1500 : 900;
         for (int i = scene == "level" ? 2 : 0; i < args.Length; i++)
             if (int.TryParse(args[i], out int n) && n > 0)
                 frames = n;

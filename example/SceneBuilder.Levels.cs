@@ -90,7 +90,7 @@ public static partial class SceneBuilder
         LTUIInterface ui = LTUIInterface.instance;
         bool isLevel = GameControl.Instance.isLevelMode;
         GameState state = Master.GameState;
-        bool panel = false;
+        bool panel = false, goalShown = false;
         for (int frame = 1; frame <= frames && screens.result == "" && !ui.isGameEnd; frame++)
         {
             Engine.Step(FrameTime);
@@ -100,12 +100,16 @@ public static partial class SceneBuilder
             {
                 state = Master.GameState;
                 Console.WriteLine(t + "state " + state + ", speed " + PlayerControl.Instance.characterState.speed);
-                if (state == GameState.Running && isLevel)
-                    Console.WriteLine("[host] level " + level.levelID + " goal " + level.type + ": target " + level.targetNum
-                        + ", first star " + level.minStartNum + ", layout roads " + level.sceneMapCount
-                        + ", camera fov " + Camera.main.fieldOfView + ", sky " + SkyboxCtrl.Instance.renderer.sharedMaterial.name
-                        + ", opening " + Array.Find(StartCGCtrl.Instance.startScenes, s => s.activeSelf).name
-                        + ", obstacle counts [" + string.Join(",", GroundManager.Instance.spawnObstacleNum) + "]");
+            }
+            // The goal, once the level starts (with the tutorial, at the tutorial roads' end).
+            if (isLevel && !goalShown && level.enabled && state == GameState.Running)
+            {
+                goalShown = true;
+                Console.WriteLine("[host] level " + level.levelID + " goal " + level.type + ": target " + level.targetNum
+                    + ", first star " + level.minStartNum + ", layout roads " + level.sceneMapCount
+                    + ", camera fov " + Camera.main.fieldOfView + ", sky " + SkyboxCtrl.Instance.renderer.sharedMaterial.name
+                    + ", opening " + Array.Find(StartCGCtrl.Instance.startScenes, s => s.activeSelf).name
+                    + ", obstacle counts [" + string.Join(",", GroundManager.Instance.spawnObstacleNum) + "]");
             }
             if (UIManager.instance.shownPanels.Contains("ModelLevelGamePanel") != panel)
             {

@@ -21,12 +21,7 @@ public class GameControl : MonoBehaviour
     void Start()
     {
         if (isLevelMode)
-        {
             GroundManager.Instance.InitLevelModel(levelID);
-            // A level counts from 0, not from what the saved game kept from the last run.
-            GameDataManager.setVal(G_DataType.GetPickup, 0);
-            GameDataManager.setVal(G_DataType.CompareMonster, 0);
-        }
         if (LTUIInterface.instance != null)
             LTUIInterface.instance.RegisterGameInterface(new RowingUIGameInterface());
         AssetManager.Instance.LoadAsset(OnAssetLoaded);
@@ -44,7 +39,24 @@ public class GameControl : MonoBehaviour
         SkillManager.Instance.canUseSkill = true;
         ActivityManager.Instance.Initialize();
         if (isLevelMode)
-            LevelModelManager.Instance.Initialize();
+        {
+            // With the tutorial, the level starts at the tutorial roads' end (TutorialManager).
+            LevelModelManager.Instance.enabled = !TutorialManager.Instance.IsTutorial;
+            if (LevelModelManager.Instance.enabled)
+                StartLevel();
+        }
         Master.GameState = GameState.Running;
+    }
+
+    /// <summary>
+    /// The level starts: its goal, time limit and NPC are set up and judged from now, and it counts
+    /// from 0, not from what the saved game kept from the last run.
+    /// </summary>
+    public void StartLevel()
+    {
+        GameDataManager.setVal(G_DataType.GetPickup, 0);
+        GameDataManager.setVal(G_DataType.CompareMonster, 0);
+        LevelModelManager.Instance.enabled = true;
+        LevelModelManager.Instance.Initialize();
     }
 }

@@ -13,9 +13,27 @@ public class PetBossCtrl : MonoBehaviour
     /// </summary>
     public float skillDamage = 50f;
 
+    private float prefabHealth;
+
     void Awake()
     {
+        prefabHealth = health;
+    }
+
+    /// <summary>
+    /// Instance is the pet boss shown, none while none is; one shown again from the pool starts
+    /// at its full health.
+    /// </summary>
+    void OnEnable()
+    {
         Instance = this;
+        health = prefabHealth;
+    }
+
+    void OnDisable()
+    {
+        if (Instance == this)
+            Instance = null;
     }
 
     /// <summary>

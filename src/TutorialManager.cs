@@ -17,7 +17,7 @@ public class TutorialManager : MonoBehaviour
 
     /// <summary>
     /// The tutorial roads end when the player runs onto the road after the last of them: the saved
-    /// flag says the tutorial is done, and in level mode the level starts counting then.
+    /// flag says the tutorial is done, and in level mode the level starts then.
     /// </summary>
     void Update()
     {
@@ -30,7 +30,10 @@ public class TutorialManager : MonoBehaviour
                 isTutorial = false;
                 PlayerPrefs.SetInt("Tutorial", 0);
                 if (GameControl.Instance.isLevelMode)
+                {
+                    GameControl.Instance.StartLevel();
                     LevelModelManager.Instance.StartLevelAfterTutorial();
+                }
             }
         }
     }

@@ -251,20 +251,26 @@ public class LevelTests : TestScene
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void TheLevelCountsFromTheEndOfTheTutorialRoads(bool levelMode)
+    public void TheLevelIsSetUpAndCountsFromTheEndOfTheTutorialRoads(bool levelMode)
     {
         PlayerPrefs.SetInt("Tutorial", 1);
         PlayerPrefs.SetInt("LevelMode", levelMode ? 1 : 0);
-        PlayerPrefs.SetInt("LevelID", 4);
+        PlayerPrefs.SetInt("LevelID", 8);
         StartEndless();
         Assert.True(TutorialManager.Instance.IsTutorial);
         Step(30);
+        if (levelMode)
+            Assert.Null(NPCManager.Instance.npc);
         StepUntil(() => !TutorialManager.Instance.IsTutorial, 900);
 
         Assert.Equal("Tutorial_3(Clone)", GroundManager.Instance.curGround.preGround.name);
         Assert.Equal(levelMode, UIManager.instance.shownPanels.Contains("ModelLevelGamePanel"));
         if (levelMode)
+        {
             Assert.True(DynamicData.RunDistance < 1f);
+            Assert.False(Level.isComplete);
+            Assert.InRange((NPCManager.Instance.npc.transform.position - Player.position).magnitude, 59f, 61f);
+        }
         Assert.DoesNotContain(log, l => l.StartsWith("Error:"));
     }
 

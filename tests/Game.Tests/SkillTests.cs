@@ -250,6 +250,36 @@ public class SkillTests : TestScene
     }
 
     [Fact]
+    public void OnceThePetBossIsBeatenNoneIsLeftToSpareObstaclesAndOneReusedFromThePoolStartsAtFullHealth()
+    {
+        StartEndless();
+        GroundManager.Instance.EnterPetBossModel(true);
+        StepUntil(() => PetBossCtrl.Instance != null, 30);
+        PetBossCtrl first = PetBossCtrl.Instance;
+        StepUntil(() => PetBossCtrl.Instance != first, 200);
+        PetBossCtrl second = PetBossCtrl.Instance;
+        second.OnSkillHurt();
+        first.OnSkillHurt();
+        first.OnSkillHurt();
+        StepUntil(() => !second.gameObject.activeInHierarchy, 90);
+        Assert.Null(PetBossCtrl.Instance);
+
+        GameObject ramp = new GameObject("Ramp");
+        ramp.tag = "Obstacle";
+        ramp.AddComponent<BoxCollider>().size = new Vector3(8, 4, 2);
+        ramp.AddComponent<ObstacleComponent>().triggerResult = TriggerResult.加速攻击;
+        ramp.transform.position = Player.transform.position + Player.transform.forward * 15;
+        Player.GetComponent<SkillControl>().CleanObstacle();
+        Step(15);
+        Assert.False(ramp.activeSelf);
+
+        GroundManager.Instance.EnterPetBossModel(true);
+        StepUntil(() => PetBossCtrl.Instance != null, 30);
+        Assert.Same(second, PetBossCtrl.Instance);
+        Assert.Equal(100f, second.health);
+    }
+
+    [Fact]
     public void PauseAndResumeKeepTheirGuardsAndPausingDropsTheSwipeUnderWay()
     {
         StartEndless();
