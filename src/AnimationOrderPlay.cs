@@ -18,10 +18,10 @@ public class AnimationOrderPlay : MonoBehaviour
 
     public void Update()
     {
-        Debug.Log(animation[curAnimName].time + "/" + animation[curAnimName].length);
+        Debug.Log(anim[curAnimName].time + "/" + anim[curAnimName].length);
         // Advances when the current clip reaches its end; it relies on the clip not looping or
         // wrapping its time.
-        if (animation[curAnimName].time >= animation[curAnimName].length)
+        if (anim[curAnimName].time >= anim[curAnimName].length)
         {
             curAnimID++;
             if (curAnimID < animClips.Length)

@@ -39,9 +39,9 @@ public class AnimatorControl : MonoBehaviour
                 animator = animators[0];
             }
         }
-        // Init adds another receiver even if Awake already added one, so events can reach two
-        // receivers.
-        animator.gameObject.AddComponent<PlayerAnimationEventReceiver>();
+        // One receiver per Animator object: Awake may have added it already.
+        if (animator.GetComponent<PlayerAnimationEventReceiver>() == null)
+            animator.gameObject.AddComponent<PlayerAnimationEventReceiver>();
     }
 
     #region 运行组

@@ -52,6 +52,8 @@ public class BossMonsterControl : MonoBehaviour {
 	public BossMonsterAttack monsterAttack;
 
 	private MonsterDropItemConfig mDropItemCfg = null;
+	// What this boss's shown 1502 drop added to rmbNumInScene, for RecycleAsset to take back.
+	private int rmbNumAdded = 0;
 	
 	private Transform self;
 	private AnimationClip showAnim;
@@ -207,8 +209,9 @@ public class BossMonsterControl : MonoBehaviour {
 				go.GetComponent<MonsterDropItemShow>().CreateShowItem(mDropItemCfg.ItemName);
 				if(mDropItemCfg.ItemId==1502){
 					// rmbNumInScene counts 1502 that is on the field but not yet collected.
-					// RecycleAsset subtracts it again, but only on the non-bomb path.
+					// RecycleAsset subtracts it again.
 					MonsterDropManager.instance.rmbNumInScene+=mDropItemCfg.Nums;
+					rmbNumAdded = mDropItemCfg.Nums;
 					if(MonsterDropManager.instance.needShowHuaFeiMonsterHintSound)
 						if(MonsterTypeManager.instance.GetMonsterModelType()==MonsterModelType.normal)
 					{
@@ -603,13 +606,12 @@ public class BossMonsterControl : MonoBehaviour {
 	/// With a bomb, removal waits for BombAround.
 	/// </summary>
 	public void RecycleAsset() {
+		MonsterDropManager.instance.rmbNumInScene -= rmbNumAdded;
+		rmbNumAdded = 0;
 		// bomb
 		if (bombRange > 0) {
 			StartCoroutine(BombAround());
 		} else {
-			if (mDropItemCfg != null && mDropItemCfg.ItemId == 1502){
-				MonsterDropManager.instance.rmbNumInScene -= mDropItemCfg.Nums;
-			}
 			MonsterManager.Instance.RemoveMonsterOutGround(self);
 		}
 	}

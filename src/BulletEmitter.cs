@@ -252,13 +252,14 @@ public class BulletEmitter : MonoBehaviour {
 		switch(type)
 		{
 		case BulletEmitterType.单粒子弹:
-			// With a magazine size above zero, this branch only counts shots and reloads; the
-			// branch below fires only when magazine is zero or less.
+			// With a magazine size above zero, shots are counted and reloaded; either way a shot
+			// goes out at shootRate a second, and none while reloading.
 			if(magazine>0)
 			{
 				CheckMagazine();
 			}
-			else{
+			if(CanFire()){
+				shootTimer--;
 				Fire(0,true);
 			}
 			break;
@@ -631,7 +632,7 @@ public class BulletEmitter : MonoBehaviour {
 			{
 				if(curTime>nextPlaySoundTime)
 				{
-					if (MusicManager.instance.IsMusicOn) 
+					if (MusicManager.instance == null || MusicManager.instance.IsMusicOn) 
 					{
 						audio.PlayOneShot(shootSound);
 					}

@@ -89,9 +89,13 @@ public class BulletEmitterConfig {
 			curLevel++;
 			for(int i=0;i<firePoints.Length;i++)
 			{
-				firePoints[i].gameObject.SetActive(false);
+				if(firePoints[i] != null)
+					firePoints[i].gameObject.SetActive(false);
 			}
-			firePoint.gameObject.SetActive(true);
+			if(firePoint!=null)
+				firePoint.gameObject.SetActive(true);
+			// The new level's animator speed and bullet damage, as Init sets them.
+			Init(curLevel);
 		}
 	}
 	
@@ -110,6 +114,7 @@ public class BulletEmitterConfig {
 		}
 		if(firePoint!=null)
 			firePoint.gameObject.SetActive(true);
+		Init(curLevel);
 	}
 	
 	public Transform firePoint

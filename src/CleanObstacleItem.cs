@@ -52,9 +52,9 @@ public class CleanObstacleItem : MonoBehaviour {
                 }
             }
 
-            col.transform.gameObject.SetActive(false);
-
             col.gameObject.SendMessage("OnCleanObstacle", SendMessageOptions.DontRequireReceiver);
+
+            col.transform.gameObject.SetActive(false);
 
             // Colliders on child meshes fall back to the parent's ObstacleComponent for awards and
             // statistics.

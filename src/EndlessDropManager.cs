@@ -76,6 +76,8 @@ public class EndlessDropManager : MonoBehaviour {
         {
             RangeCountItemConfig config = curDropConfig.dropItemConfigs[i];
             int nowGet = getSpawns[config.dropSpawnId];
+            // An item that has dropped maxCount times in this window drops no more.
+            if (nowGet >= config.maxCount) continue;
             float per = 0;
             // Below minCount the chance is lowCountPer, rising to overTimePer after half the
             // window. At or above minCount it is overCountPer.

@@ -141,8 +141,8 @@ public class Ground : MonoBehaviour {
 
         for (int i = 0; i < length; i++) {
             // Spreads points over 0..1. For example, length 5 gives 0, .25, .5, .75, 1. A length
-            // of 1 divides by zero.
-            float time = i * 1.0f / (length - 1);
+            // of 1 gives the one point at 0.
+            float time = length > 1 ? i * 1.0f / (length - 1) : 0;
             Vector3 pos = controller.getPointAtTime(time * controller.Duration);
             Quaternion rot = controller.GetQuaternionAtTime(time * controller.Duration);
             GameObject go = new GameObject();

@@ -614,7 +614,7 @@ public class GroundManager : MonoBehaviour
             if (changeCurGround)
             {
                 newMap = AssetManager.Instance.GetRoad(mapContent.sceneID, mapContent.mapID);
-                InitMapData(newMap, mapContent.obstacleID, mapConfig.speed);
+                InitMapData(newMap, mapContent.obstacleID, mapContent.speeds, mapContent.speed);
                 newMapGround = newMap.GetComponent<Ground>();
                 newMapGround.ResetRoad();
                 // The replacement road takes the place of the current road by aligning start point

@@ -231,7 +231,8 @@ public class LevelModelManager : MonoBehaviour
 
     public void OnPlayerDie()
     {
-        ModelLevelManager.instance.GameDead(showNum);
+        if (ModelLevelManager.instance != null)
+            ModelLevelManager.instance.GameDead(showNum);
     }
 
     Dictionary<int, bool> targetIDDic;
@@ -306,7 +307,8 @@ public class LevelModelManager : MonoBehaviour
         if (UIManager.instance != null)
             UIManager.instance.HidePanel("ModelLevelGamePanel", false);
         yield return new WaitForSeconds(2.2f);
-        ModelLevelManager.instance.GameFinish(showNum);
+        if (ModelLevelManager.instance != null)
+            ModelLevelManager.instance.GameFinish(showNum);
     }
 
     IEnumerator ShowGameFailedDelay()
@@ -335,10 +337,13 @@ public class LevelModelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// At the end trigger, the level passes with at least minStartNum, the first-star count.
+    /// At the end trigger, the level passes with at least minStartNum, the first-star count,
+    /// unless a win or a failure is already under way.
     /// </summary>
     public void OnLevelEnd()
     {
+        if (isComplete)
+            return;
         if (curNum >= minStartNum)
         {
             OnLevelComplete();

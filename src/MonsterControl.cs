@@ -64,6 +64,8 @@ public class MonsterControl : MonoBehaviour {
 
     #region 我
     private MonsterDropItemConfig mDropItemCfg = null;
+    // What this monster's shown 1502 drop added to rmbNumInScene, for RecycleAsset to take back.
+    private int rmbNumAdded = 0;
     private bool isPlayHurtAudio = false;
     private float freezTimer;
 
@@ -229,6 +231,7 @@ public class MonsterControl : MonoBehaviour {
                     // Adds the drop to the scene total now; RecycleAsset subtracts it again, so
                     // both must stay paired.
                     MonsterDropManager.instance.rmbNumInScene += mDropItemCfg.Nums;
+                    rmbNumAdded = mDropItemCfg.Nums;
 
                     if (MonsterDropManager.instance.needShowHuaFeiMonsterHintSound)
                         if (MonsterTypeManager.instance.GetMonsterModelType() == MonsterModelType.Normal)
@@ -743,20 +746,18 @@ public class MonsterControl : MonoBehaviour {
     }
 
     /// <summary>
-    /// The bomb path removes the monster without subtracting from rmbNumInScene.
+    /// Both paths take back what the shown drop added to rmbNumInScene.
     /// </summary>
     public void RecycleAsset()
     {
+        MonsterDropManager.instance.rmbNumInScene -= rmbNumAdded;
+        rmbNumAdded = 0;
         if (bombRange > 0)
         {
             StartCoroutine(BombAround());
         }
         else
         {
-            if (mDropItemCfg != null && mDropItemCfg.ItemId == 1502)
-            {
-                MonsterDropManager.instance.rmbNumInScene -= mDropItemCfg.Nums;
-            }
             MonsterManager.Instance.RemoveMonsterOutGround(self);
         }
     }

@@ -102,10 +102,11 @@ public class ObstacleGroup : MonoBehaviour
 	
 	private void UpdateHideObstacles(){
 		if(curObsHideID < obstacleInfoList.Length){
-			// If the obstacle at the hide cursor was skipped by its show roll, isHide is already
-			// true and the cursor never moves past it; later obstacles then stay out until
-			// PutbackObstacles returns them.
-			if(!obstacleInfoList[curObsHideID].isHide){
+			// An obstacle the show cursor has passed with nothing shown (its show roll failed or
+			// the pool had none) has nothing to hide, so the cursor moves past it.
+			if(curObsHideID < curObsShowID && obstacleComps[curObsHideID] == null){
+				curObsHideID ++;
+			}else if(!obstacleInfoList[curObsHideID].isHide){
 				// While the obstacle at the hide cursor has not been spawned yet, hiding waits for
 				// it.
 				if(obstacleComps[curObsHideID] != null){

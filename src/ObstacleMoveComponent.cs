@@ -164,8 +164,10 @@ public class ObstacleMoveComponent : MonoBehaviour
 				{
 					lifetime = 0;
 					// The recycle goes through MonsterControl, so a plain obstacle without that
-					// component cannot be recycled from this path.
-					gameObject.GetComponent<MonsterControl> ().RecycleAsset ();
+					// component is not recycled from this path.
+					MonsterControl monster = gameObject.GetComponent<MonsterControl> ();
+					if (monster != null)
+						monster.RecycleAsset ();
 				}
 			}
 			switch(type)

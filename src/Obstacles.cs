@@ -32,6 +32,7 @@ public class Obstacles : MonoBehaviour {
 					obstacle[i].SetActiveRecursively(false);
 				}
 			}
+			obstacleGroup = null;
 			isInDisable = false;
 		}
 	}
@@ -82,7 +83,7 @@ public class Obstacles : MonoBehaviour {
 		}else{
 			// ID is -1 when no group is active, which lets the road go back to its pool straight
 			// away.
-			if(ID <= 0)
+			if(ID < 0)
 			OnPutbackObstaclesObstacleOver();
 			if(Application.isEditor) Debug.LogWarning("OnDisableObstacle isInDisable : " + isInDisable + "  Obstacle ID:" + ID);
 		}

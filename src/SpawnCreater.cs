@@ -218,8 +218,10 @@ public class SpawnCreater : MonoBehaviour
             }
         golds = null;
 
-        // Also deletes every other child, spline point objects included, while splinePoints still
-        // refers to them.
+        // Also deletes every other child, spline point objects included: their positions are
+        // kept first and the spline hidden, as HideSplineController does.
+        if (splinePoints != null)
+            HideSplineController();
         while (transform.childCount > 0)
         {
             DestroyImmediate(transform.GetChild(0).gameObject);

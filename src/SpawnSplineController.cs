@@ -22,7 +22,7 @@ public class SpawnSplineController
     /// 用于Gizmos绘制样条线
     /// </summary>
     [HideInInspector]
-    public bool drawGizmos = true;
+    public bool drawGizmos = false;
 
     private SpawnSplineInterpolator mSplineInterp;
     public Transform[] mTransforms;

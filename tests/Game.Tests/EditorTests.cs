@@ -114,8 +114,11 @@ public class EditorTests : TestScene
         Assert.Null(creater.transform.FindChild("point_1"));
         creater.ShowSpineController();
         Assert.Equal(new Vector3(3, 0, 8), creater.transform.FindChild("point_1").localPosition);
+        creater.transform.FindChild("point_1").localPosition = new Vector3(5, 0, 8);
         creater.ClearSpawns();
         Assert.Equal(0, creater.transform.childCount);
+        creater.ShowSpineController();
+        Assert.Equal(new Vector3(5, 0, 8), creater.transform.FindChild("point_1").localPosition);
     }
 
     [Fact]

@@ -199,10 +199,13 @@ public class LevelTests : TestScene
         Step(1);
         Assert.False(Level.isComplete);
         DynamicData.RunTime = 10.01f;
+        float speed = PlayerControl.Instance.characterState.speed;
         Step(1);
 
         Assert.Equal(GameState.LevelComplete, Master.GameState);
+        Level.OnLevelEnd();
         Assert.InRange(SecondsUntil(() => Master.GameState == GameState.Pause), 0.95f, 1.05f);
+        Assert.Equal(speed / 2, PlayerControl.Instance.characterState.speed);
         Assert.True(Anim.GetBool("FailedTrigger"));
         Assert.InRange(SecondsUntil(() => Screens.result != ""), 1.95f, 2.05f);
         Assert.Equal("TimeOver", Screens.result);

@@ -300,12 +300,28 @@ public class MonsterTests : TestScene
         Assert.Equal(new Vector3(0, 0, 160), boss.transform.position);
         Assert.Equal(1, Kills);
         Assert.Equal(20, ItemManager.instance.GetItem(1502).Count);
+        PlayerPrefs.SetInt("Item1502", 0);
         StepUntil(() => GroundManager.Instance.newMap.name == "Road_1_10", 600);
         StepUntil(() => GroundManager.Instance.newMap.name == "Road_1_667", 150);
+        boss.bombRange = 10;
         Assert.Same(boss, BeatBossAhead());
         Assert.Equal(2, Kills);
         Assert.Contains(boss.transform, MonsterManager.Instance.monsters);
         Assert.DoesNotContain(MonsterManager.Instance.monsters, m => m == null);
+        int inScene = MonsterDropManager.instance.rmbNumInScene;
+        StepUntil(() => !MonsterManager.Instance.monsters.Contains(boss.transform), 100);
+        Assert.Equal(inScene - 20, MonsterDropManager.instance.rmbNumInScene);
+
+        boss.bombRange = 0;
+        boss.DropItemShowPos = null;
+        PlayerPrefs.SetInt("Item1502", 0);
+        StepUntil(() => GroundManager.Instance.newMap.name == "Road_1_10", 600);
+        StepUntil(() => GroundManager.Instance.newMap.name == "Road_1_667", 150);
+        Assert.Same(boss, BeatBossAhead());
+        Assert.Equal(20, ItemManager.instance.GetItem(1502).Count);
+        inScene = MonsterDropManager.instance.rmbNumInScene;
+        StepUntil(() => !MonsterManager.Instance.monsters.Contains(boss.transform), 100);
+        Assert.Equal(inScene, MonsterDropManager.instance.rmbNumInScene);
     }
 
     [Fact]
@@ -403,6 +419,22 @@ public class MonsterTests : TestScene
         StepUntil(() => State(imp) == "待机", 60);
         Missile(imp.monsterTrans);
         Assert.Equal(20, ItemManager.instance.GetItem(1505).Count);
+        Step(40);
+        Assert.Equal(0, MonsterDropManager.instance.rmbNumInScene);
+
+        imp = Spawn(2, 30);
+        imp.DropItemShowPos = null;
+        Assert.True(Kept(imp, 4, 0));
+        StepUntil(() => State(imp) == "待机", 60);
+        Missile(imp.monsterTrans);
+        Step(40);
+        Assert.Equal(0, MonsterDropManager.instance.rmbNumInScene);
+        MonsterControl bomber = Spawn(3, 30);
+        Assert.True(Kept(bomber, 4, 0));
+        StepUntil(() => State(bomber) == "待机", 60);
+        Missile(bomber.monsterTrans);
+        StepUntil(() => !bomber.gameObject.activeSelf, 60);
+        Assert.Equal(0, MonsterDropManager.instance.rmbNumInScene);
     }
 
     [Fact]

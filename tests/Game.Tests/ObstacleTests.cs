@@ -48,6 +48,10 @@ public class ObstacleTests : TestScene
         Assert.Equal(Pool, rock.parent);
         Assert.False(rock.gameObject.activeSelf);
 
+        Obstacles obstacles = road.GetComponent<Obstacles>();
+        obstacles.OnDisableObstacle();
+        obstacles.OnDisableObstacle();
+        Assert.DoesNotContain(road, AssetManager.Instance.dicArrys["Road_1_10"]);
         StepUntil(() => AssetManager.Instance.dicArrys["Road_1_10"].Contains(road), 400);
         Assert.False(group.gameObject.activeSelf);
         Assert.Equal(0, group.transform.childCount);
@@ -73,7 +77,7 @@ public class ObstacleTests : TestScene
     }
 
     [Fact]
-    public void ShowRateDecidesEachObstacleAndASkippedOneHoldsTheHideCursor()
+    public void ShowRateDecidesEachObstacleAndTheHideCursorPassesASkippedOne()
     {
         GameObject road;
         ObstacleGroup group = StartOnFirstRoad(out road);
@@ -83,8 +87,8 @@ public class ObstacleTests : TestScene
         Assert.True(group.obstacleInfoList[0].isHide);
 
         StepUntil(() => PlayerControl.Instance.transform.position.z > 200, 400);
-        Assert.False(group.obstacleInfoList[1].isHide);
-        Assert.NotNull(Shown(group, "Slider"));
+        Assert.True(group.obstacleInfoList[1].isHide);
+        Assert.Null(Shown(group, "Slider"));
     }
 
     [Fact]
@@ -280,11 +284,13 @@ public class ObstacleTests : TestScene
         GameEventDispatcher.addEventListener("MONSTER_DIE_EVENT", (s, e) => events.Add("monster"));
         StepUntil(() => Shown(group, "Spinner") != null, 150);
         Transform[] shown = System.Array.ConvertAll(new[] { "Rock", "Slider", "Balloon", "Roller", "Spinner" }, n => Shown(group, n));
+        CleanReceiver receiver = shown[0].GetComponentInChildren<Collider>().gameObject.AddComponent<CleanReceiver>();
 
         PlayerControl.Instance.GetComponent<SkillControl>().CleanObstacle();
         Assert.NotNull(GameObject.Find("CleanObstacleItem(Clone)"));
         Step(45);
         Assert.All(shown, o => Assert.False(o.gameObject.activeSelf));
+        Assert.Equal(1, receiver.cleaned);
         Assert.Equal(new[] { "clean", "monster" }, events);
         Assert.Equal(5, MusicManager.instance.audio.playedClips.FindAll(c => c.name == "Crash").Count);
         Assert.NotNull(GameObject.Find("Award(Clone)"));
@@ -326,11 +332,30 @@ public class ObstacleTests : TestScene
         monster.SetActive(true);
         monster.GetComponent<MonsterControl>().Init();
         MonsterManager.Instance.AddMonsterInGround(monster.transform);
+        GameObject balloon = SpawnManager.Instance.GetObjectFromPool(3);
+        balloon.transform.position = monster.transform.position;
+        balloon.SetActive(true);
+        balloon.GetComponent<ObstacleComponent>().Init();
 
         Step(1185);
         Assert.True(monster.activeSelf);
         Step(75);
         Assert.Equal(stays, monster.activeSelf);
         Assert.Equal(stays, MonsterManager.Instance.monsters.Contains(monster.transform));
+        Assert.True(balloon.activeSelf);
+        Assert.DoesNotContain(log, l => l.StartsWith("Error"));
+    }
+}
+
+/// <summary>
+/// An obstacle part that answers the clearing item's OnCleanObstacle.
+/// </summary>
+public class CleanReceiver : MonoBehaviour
+{
+    public int cleaned;
+
+    void OnCleanObstacle()
+    {
+        cleaned++;
     }
 }

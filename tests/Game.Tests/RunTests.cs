@@ -182,13 +182,14 @@ public class RunTests : TestScene
     [Fact]
     public void ChangingTheGroundByConfigPutsTheSceneRoadInPlaceOfTheCurrentOne()
     {
-        StartEndless();
+        StartEndless(2);
         Step(10);
         Vector3 start = GroundManager.Instance.curGround.StartPoint.position;
 
         GroundManager.Instance.ChangeCurGroundByConfig(2, 21);
         Ground cur = GroundManager.Instance.curGround;
         Assert.Equal("Road_2_21", cur.name);
+        Assert.Equal(24f, cur.Speed);
         AssertNear(start, cur.StartPoint.position);
         Assert.Equal("Road_2_20", cur.nextGround.name);
         Assert.Equal(2, GroundManager.Instance.mapRandom.SceneID);

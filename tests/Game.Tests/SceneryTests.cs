@@ -39,8 +39,9 @@ public class SceneryTests : TestScene
 
         GameObject show = Placed("Show");
         AnimationOrderPlay order = show.AddComponent<AnimationOrderPlay>();
-        order.animClips = new[] { Clip(show, "a", 0.5f, WrapMode.ClampForever), Clip(show, "b", 0.5f, WrapMode.ClampForever) };
-        order.anim = show.GetComponent<Animation>();
+        GameObject model = SceneBuilder.Child(show, "Model");
+        order.animClips = new[] { Clip(model, "a", 0.5f, WrapMode.ClampForever), Clip(model, "b", 0.5f, WrapMode.ClampForever) };
+        order.anim = model.GetComponent<Animation>();
         show.SetActive(true);
 
         GameObject idle = Placed("Idle");

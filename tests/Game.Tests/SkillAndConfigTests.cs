@@ -75,20 +75,28 @@ public class SkillAndConfigTests : TestScene
         {
             config.firePoints[i] = new GameObject("FirePoint" + (i + 1)).transform;
             config.showRates[i] = i + 1;
+            config.firePointAnims[i] = config.firePoints[i].gameObject.AddComponent<Animator>();
+            config.firePointAnimSpeeds[i] = i + 1;
+            config.bulletPrefabs[i] = Engine.MakePrefab(new GameObject("Bullet" + (i + 1)));
+            config.bulletPrefabs[i].AddComponent<Bullet>().damage = 10 * (i + 1);
         }
+        config.firePoints[3] = null;
 
         config.Init(2);
         Assert.Equal("FirePoint2", config.firePoint.name);
         Assert.Equal(2f, config.showRate);
-        Assert.Single(config.firePoints, p => p.gameObject.activeSelf);
+        Assert.Single(config.firePoints, p => p != null && p.gameObject.activeSelf);
 
         config.Upgrade();
         Assert.Equal("FirePoint3", config.firePoint.name);
+        Assert.Equal(30f, config.bulletDamage);
+        Assert.Equal(3f, config.firePointAnim.speed);
         config.Upgrade(1);
         Assert.Equal("FirePoint3", config.firePoint.name);
         config.Upgrade(9);
         Assert.Equal("FirePoint5", config.firePoint.name);
+        Assert.Equal(50f, config.bulletDamage);
         Assert.True(config.firePoint.gameObject.activeSelf);
-        Assert.Single(config.firePoints, p => p.gameObject.activeSelf);
+        Assert.Single(config.firePoints, p => p != null && p.gameObject.activeSelf);
     }
 }

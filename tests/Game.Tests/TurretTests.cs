@@ -97,6 +97,11 @@ public class TurretTests : TestScene
         Step(90);
         Assert.InRange(Shots - shots, 4, 6);
         Assert.Equal(Shots, SpawnManager.Instance.objectDicPool["Bullet1"].Count);
+
+        int sounds = emitter.GetComponent<AudioSource>().playedClips.Count;
+        MusicManager.instance = null;
+        Hold(3, target.transform);
+        Assert.Equal(sounds + 1, emitter.GetComponent<AudioSource>().playedClips.Count);
         Assert.DoesNotContain(log, l => l.StartsWith("Error"));
     }
 
@@ -261,24 +266,25 @@ public class TurretTests : TestScene
     }
 
     [Fact]
-    public void SingleShotsFireEachFrameWithoutAMagazineAndReloadWithOne()
+    public void SingleShotsFireAtTheShootRateAndAMagazineReloadsAfterItsShots()
     {
         BulletEmitter emitter = Ride(e =>
         {
             e.type = BulletEmitterType.单粒子弹;
             e.magazine = 0;
+            e.shootRate = 10;
         });
-        Step(5);
-        Assert.Equal(-6f, emitter.emitterConfigs[0].shootTimer, 3);
-        Assert.Equal(2, emitter.GetComponent<AudioSource>().playedClips.Count);
+        Step(29);
+        Assert.Equal(-10f, emitter.emitterConfigs[0].shootTimer, 3);
 
         emitter.magazine = 3;
-        Step(14);
+        Step(16);
         Assert.False(LTUIInterface.instance.isCrossShown);
-        Step(3);
+        Step(1);
         Assert.True(LTUIInterface.instance.isCrossShown);
         Assert.False(LTUIInterface.instance.isCrossLoading);
-        Assert.Equal(-6f, emitter.emitterConfigs[0].shootTimer, 3);
+        Step(26);
+        Assert.Equal(-13f, emitter.emitterConfigs[0].shootTimer, 3);
     }
 
     [Fact]
