@@ -1,5 +1,5 @@
 /// <summary>
-/// Keys of the saved game values; GE_IsGuide is 105, the value MonsterControl casts.
+/// Keys of the saved game values.
 /// </summary>
 public enum G_DataType
 {

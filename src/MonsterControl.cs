@@ -163,9 +163,9 @@ public class MonsterControl : MonoBehaviour {
         }
 
         #region 我(begin)
-        // Drops are only rolled and shown when data key 105 reads -2; OnDie and SerchTarget test
+        // Drops are only rolled and shown when GE_IsGuide reads -2; OnDie and SerchTarget test
         // the same value.
-        if( GameDataManager.getVali ((G_DataType)105,false) == -2)
+        if( GameDataManager.getVali (G_DataType.GE_IsGuide,false) == -2)
         {
         MakeDropInfo(looptimes); 
         }
@@ -495,8 +495,8 @@ public class MonsterControl : MonoBehaviour {
         if (idleMoveComponent != null)
             idleMoveComponent.UpdateMove();
 
-        // When key 105 reads -2 the monster never chases; it only idles.
-        if (!(GameDataManager.getVali((G_DataType)105, false) == -2))
+        // When GE_IsGuide reads -2 the monster never chases; it only idles.
+        if (!(GameDataManager.getVali(G_DataType.GE_IsGuide, false) == -2))
         {
             if (IsPlayerInArea(alertDis))
             {
@@ -619,7 +619,7 @@ public class MonsterControl : MonoBehaviour {
             {
                 UpdateHealth(damage);
 
-                if (!(GameDataManager.getVali((G_DataType)105, false) == -2))
+                if (!(GameDataManager.getVali(G_DataType.GE_IsGuide, false) == -2))
                     EnterState(MonsterStats.受伤);
 
                 CheckDie();
@@ -693,7 +693,7 @@ public class MonsterControl : MonoBehaviour {
 
 
         #region 我
-        if( GameDataManager.getVali ((G_DataType)105,false) == -2)
+        if( GameDataManager.getVali (G_DataType.GE_IsGuide,false) == -2)
         {
         if (mDropItemCfg != null)
         {
