@@ -213,7 +213,7 @@ public class BossMonsterControl : MonoBehaviour {
 					MonsterDropManager.instance.rmbNumInScene+=mDropItemCfg.Nums;
 					rmbNumAdded = mDropItemCfg.Nums;
 					if(MonsterDropManager.instance.needShowHuaFeiMonsterHintSound)
-						if(MonsterTypeManager.instance.GetMonsterModelType()==MonsterModelType.normal)
+						if(MonsterTypeManager.instance.GetMonsterModelType()==MonsterModelType.Normal)
 					{
 						MusicManager.instance.PlayMonsterFeeExist();
 					}
@@ -246,7 +246,7 @@ public class BossMonsterControl : MonoBehaviour {
 	/// </summary>
 	private MonsterDropItemConfig AdjustModelDrop(MonsterDropItemConfig mDropItemCfg){
 		MonsterModelType modelType = MonsterTypeManager.instance.GetMonsterModelType();
-		if(modelType==MonsterModelType.normal){
+		if(modelType==MonsterModelType.Normal){
 			if((ItemManager.instance.GetItem(1502).Count + MonsterDropManager.instance.rmbNumInScene + mDropItemCfg.Nums) >= 100){
 					if(!SpecialMonsterGeneratorManager.instance.GetGiveResult()){
 						mDropItemCfg = new MonsterDropItemConfig();
@@ -279,8 +279,8 @@ public class BossMonsterControl : MonoBehaviour {
 					mDropItemCfg.Nums = 5;
 			}
 			return mDropItemCfg;
-		}else if(modelType==MonsterModelType.crowded){
-			// In crowded mode the count is item 1505. A total of 50 or more with Nums of 10 or
+		}else if(modelType==MonsterModelType.Elegant){
+			// In elegant mode the count is item 1505. A total of 50 or more with Nums of 10 or
 			// more is tested first, so a 10+ drop never reaches the 80 test.
 			if((ItemManager.instance.GetItem(1505).Count + MonsterDropManager.instance.rmbNumInScene + mDropItemCfg.Nums) >= 50 && mDropItemCfg.Nums >= 10){
 					mDropItemCfg = new MonsterDropItemConfig();
@@ -572,7 +572,7 @@ public class BossMonsterControl : MonoBehaviour {
 			if(mDropItemCfg!=null){
 				if (DropItemShowPos != null) 
 				{
-					if(MonsterTypeManager.instance.GetMonsterModelType() == MonsterModelType.crowded && mDropItemCfg.ItemId == 1502){
+					if(MonsterTypeManager.instance.GetMonsterModelType() == MonsterModelType.Elegant && mDropItemCfg.ItemId == 1502){
 						LTUIInterface.instance.ShowMonsterRewardAni(1505, mDropItemCfg.Nums,DropItemShowPos.position);
 					}else{
 						LTUIInterface.instance.ShowMonsterRewardAni(mDropItemCfg.ItemId, mDropItemCfg.Nums,DropItemShowPos.position);

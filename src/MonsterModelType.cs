@@ -1,10 +1,8 @@
 /// <summary>
-/// Drop mode; BossMonsterControl spells Normal as normal and Elegant as crowded.
+/// Drop mode.
 /// </summary>
 public enum MonsterModelType
 {
     Normal,
-    Elegant,
-    normal = Normal,
-    crowded = Elegant
+    Elegant
 }
