@@ -186,8 +186,7 @@ public class AnimatorControl : MonoBehaviour
     /// </summary>
     public void playSkillAni(int aniId)
     {
-        SkillType type = (SkillType)aniId;
-        switch (type)
+        switch ((SkillType)aniId)
         {
             case SkillType.FLY_BY_ITEM:
                 animator.SetBool("IsFly", true);

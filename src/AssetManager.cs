@@ -151,7 +151,7 @@ public class AssetManager : MonoBehaviour
                     }
                     // Progress steps per prefab. Missing prefabs add nothing, and the sum is
                     // overwritten with 0.9 at the end.
-                    loadPercent += 0.9f / (float)totalRoad;
+                    loadPercent += 0.9f / totalRoad;
                     roadObj = null;
                     // Spreads instantiation over frames so loading does not stall a single frame.
                     yield return new WaitForSeconds(0.1f);
@@ -174,8 +174,7 @@ public class AssetManager : MonoBehaviour
                 GameObject roadObj = (GameObject)Resources.Load(TutorialRoadAssetPath(i), typeof(GameObject));
                 if (roadObj != null)
                 {
-                    var tmp = (GameObject)Instantiate(roadObj);
-                    TutorialRoads[i - 1] = tmp;
+                    TutorialRoads[i - 1] = (GameObject)Instantiate(roadObj);
                     totalLoaded++;
                     Debug.Log("Instantiate road:" + roadObj.name); 
                     yield return new WaitForSeconds(1);

@@ -117,11 +117,11 @@ public class BossMonsterControl : MonoBehaviour {
 		{
 			// Health grows 50% per loop and is capped at three loops, e.g. base 10 with looptimes
 			// 5 gives 10*(1+1.5)=25.
-			curHealth = (float)(monsterGenerator.health*(1+0.5f*(looptimes>3?3:looptimes)));
+			curHealth = monsterGenerator.health*(1+0.5f*(looptimes>3?3:looptimes));
 			// health is kept equal to the start value so curHealth/health gives the HP bar
 			// fraction from 1 down to 0.
 			health = curHealth;
-			attackforce = (int)monsterGenerator.attackforce;
+			attackforce = monsterGenerator.attackforce;
 			if (monsterAttack != null) monsterAttack.damage = attackforce;
 		}
 		

@@ -58,7 +58,7 @@ public class CurveViewManager : MonoBehaviour
             for (int i = 0; i < materials.Length; ++i)
             {
                 materials[i].SetFloat("_FogFar", fogFar);
-                materials[i].SetFloat("_FogNear", (fogNear));
+                materials[i].SetFloat("_FogNear", fogNear);
             }
         }
     }

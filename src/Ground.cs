@@ -422,7 +422,7 @@ public class Ground : MonoBehaviour {
         ISRSpline riverSpline = SRSplineFactory.Instance.GetInstance(SRSplineType.CatmullRom);
         riverSpline.UpdatePoints(points);
         Vector3 newPosition, position;
-        Quaternion newQuaternion, quaternion;
+        Quaternion newQuaternion;
         float totalLength = riverSpline.TotalLength();
         position = points[0].localPosition;
         for (int i = 0; i <= SplineStep; i++) {

@@ -123,8 +123,7 @@ public class GroundManager : MonoBehaviour
                 MapContent mapContent = mapContentList[j];
                 if (mapContent.type == MapType.Normal)
                 {
-                    UnityEngine.Object obj = Resources.Load("Scene" + sceneId + "/Road_" + sceneId + "_" + mapContent.mapID);
-                    GameObject road = obj as GameObject;
+                    GameObject road = Resources.Load("Scene" + sceneId + "/Road_" + sceneId + "_" + mapContent.mapID) as GameObject;
                     if (road == null)
                     {
                         continue;
@@ -640,8 +639,6 @@ public class GroundManager : MonoBehaviour
     /// </summary>
     private bool InGround(Ground ground, Vector3 pos)
     {
-        GameObject go = ground.gameObject;
-        RaycastHit hitInfo;
         // Starts the ray 10 units above the runner and casts 100 down, so ground up to 90 units
         // below is found.
         pos += Vector3.up * 10;

@@ -222,7 +222,7 @@ class GroundUtil
     public static Vector3 CalPlaneLineIntersectPoint(Vector3 VP,Vector3 N, Vector3 VL, Vector3 M)
     {
         Vector3 v;
-        float vp1, vp2, vp3, n1, n2, n3, v1, v2, v3, m1, m2, m3, t, vpt;
+        float vp1, n1, n2, n3, v1, v2, v3, m1, m2, m3, t;
         v1 = VP.x;
         v2 = VP.y;
         v3 = VP.z;

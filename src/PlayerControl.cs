@@ -183,8 +183,7 @@ public class PlayerControl : CharacterControl
 
     void OnStateChange(object sender, GameEvent evt)
     {
-        CharacterStateChangeEvent e = (CharacterStateChangeEvent)evt;
-        if (e.characterStateType == CharacterStateType.Running)
+        if (((CharacterStateChangeEvent)evt).characterStateType == CharacterStateType.Running)
             playerAnimCtrl.ResetRun();
     }
 

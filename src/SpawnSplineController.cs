@@ -78,11 +78,6 @@ public class SpawnSplineController
 
             Vector3 nowPos = mSplineInterp.GetHermiteAtTime(t_check);
 
-            // Get the distance from the last check point.
-            float dis = (nowPos - p_prev).magnitude;
-
-            float t_i = dis * 2;
-
             Gizmos.color = Color.yellow;
             Gizmos.DrawLine(p_prev, nowPos);
 
