@@ -83,20 +83,20 @@ public class AssetManager : MonoBehaviour
     IEnumerator LoadSceneAsset()
     {
         Debug.Log("StartCoroutine LoadSceneAsset");
-        var dic = GroundManager.Instance.mapRandom.GetAllMapID();
+        var roadsByScene = GroundManager.Instance.mapRandom.GetAllMapID();
         // Counts distinct road prefabs, not instances. With 30 roads each loaded prefab adds 0.9 /
         // 30 = 0.03 to the progress.
         int totalRoad = 0;
-        foreach (var sceneID in dic.Keys)
+        foreach (var sceneID in roadsByScene.Keys)
         {
-            totalRoad += dic[sceneID].Keys.Count;
+            totalRoad += roadsByScene[sceneID].Keys.Count;
         }
         int totalLoaded = 0;
 
         var contentListArr = GroundManager.Instance.mapRandom.mapContentArrList; 
         UsedObstaclesInfoDict = new Dictionary<int, List<int>>();
 
-        foreach (int sceneID in dic.Keys)
+        foreach (int sceneID in roadsByScene.Keys)
         {
             //先统计被使用过的障碍id
             for (int i = 0; i < contentListArr.Length; i++)
@@ -127,7 +127,7 @@ public class AssetManager : MonoBehaviour
                 }
             }
 
-            var roadDic = dic[sceneID];
+            var roadDic = roadsByScene[sceneID];
             foreach (int mapID in roadDic.Keys)
             {
                 GameObject roadObj = (GameObject)Resources.Load(RoadAssetPath(sceneID, mapID), typeof(GameObject));
@@ -140,14 +140,14 @@ public class AssetManager : MonoBehaviour
                         num = roadDic[mapID].num;
                     for (int i = 1; i <= num; i++)
                     {
-                        var tmp = (GameObject)Instantiate(roadObj);
+                        var road = (GameObject)Instantiate(roadObj);
                         // Instantiate appends "(Clone)". Restoring the prefab name keeps the pool
                         // key equal to the name GetRoadFromPool builds.
-                        tmp.name = roadObj.name;
-                        ClearUnUsedObstacles(tmp, mapID);
-                        AddToRoadPool(tmp);
+                        road.name = roadObj.name;
+                        ClearUnUsedObstacles(road, mapID);
+                        AddToRoadPool(road);
                         totalLoaded++;
-                        tmp = null;
+                        road = null;
                     }
                     // Progress steps per prefab. Missing prefabs add nothing, and the sum is
                     // overwritten with 0.9 at the end.
@@ -214,11 +214,11 @@ public class AssetManager : MonoBehaviour
 
         for (int i = 0; i < roadObj.transform.childCount; i++)
         {
-            var tmp = roadObj.transform.GetChild(i).gameObject;
+            var child = roadObj.transform.GetChild(i).gameObject;
             // Destroy is deferred to the end of the frame, so childCount and the child indices
             // stay valid inside this loop.
-            if (tmp.tag == "BossObstacle" || tmp.tag == "Prop")
-                Destroy(tmp);
+            if (child.tag == "BossObstacle" || child.tag == "Prop")
+                Destroy(child);
         }
 
         List<GameObject> list;

@@ -65,11 +65,11 @@ public class Ground : MonoBehaviour {
         for (int i = 1; i <= lines.childCount; i++) {
             Transform child = lines.FindChild("Line" + i);
             if (child != null) {
-                Transform[] final = new Transform[child.childCount];
+                Transform[] linePoints = new Transform[child.childCount];
                 for (int n = 1; n <= child.childCount; n++) {
-                    final[n - 1] = child.FindChild("Point" + n);
+                    linePoints[n - 1] = child.FindChild("Point" + n);
                 }
-                nodes.Add(final);
+                nodes.Add(linePoints);
             }
         }
         trackNodes = new GroundTrackNode[nodes.Count];
@@ -122,12 +122,12 @@ public class Ground : MonoBehaviour {
 
         Transform splinePoints = transform.FindChild("SplinePoints");
         if (splinePoints == null) {
-            GameObject found = new GameObject();
-            found.transform.parent = transform;
-            found.transform.localPosition = Vector3.zero;
-            found.transform.localRotation = Quaternion.identity;
-            found.name = "SplinePoints";
-            splinePoints = found.transform;
+            GameObject splinePointsObj = new GameObject();
+            splinePointsObj.transform.parent = transform;
+            splinePointsObj.transform.localPosition = Vector3.zero;
+            splinePointsObj.transform.localRotation = Quaternion.identity;
+            splinePointsObj.name = "SplinePoints";
+            splinePoints = splinePointsObj.transform;
         }
 
         // Index 0 is destroyed each pass because DestroyImmediate shifts the remaining children
@@ -391,14 +391,14 @@ public class Ground : MonoBehaviour {
     /// </summary>
     private void ResetTrackID(Vector3 pos, TrackInfo trackInfo) {
         Vector3 dir = pos - trackInfo.start;
-        Vector3 tempV = new Vector3(trackInfo.direct.x, 0, trackInfo.direct.z);
+        Vector3 flatDirect = new Vector3(trackInfo.direct.x, 0, trackInfo.direct.z);
         dir.y = 0;
         // The cross product's y gives the side of the line. A positive y means the left lane,
         // stored as -1.
-        float x = Vector3.Cross(dir, trackInfo.direct).y > 0 ? -1 : 1;
+        float side = Vector3.Cross(dir, trackInfo.direct).y > 0 ? -1 : 1;
         // |dir|·sin(angle) is the perpendicular distance. For example, dir of length 4 at 30°
         // gives 2.
-        float dis = dir.magnitude * Mathf.Sin(Vector3.Angle(dir, tempV) * Mathf.PI / 180) * x;
+        float dis = dir.magnitude * Mathf.Sin(Vector3.Angle(dir, flatDirect) * Mathf.PI / 180) * side;
         // Truncates toward zero. With a road width of 4 the unit is 2, so a distance of 2.5 gives
         // 1 and 1.9 gives 0.
         int trackId = (int)(dis / (PlayerControl.Instance.roadWidth * 0.5f));

@@ -415,14 +415,14 @@ public class GroundManager : MonoBehaviour
 
 	public void ResetNextMapByChangeTrack()
 	{
-		Ground ground = curGround;
+		Ground prev = curGround;
 		// Walks the chain pairwise from the current road, re-snapping each next road onto its
 		// predecessor's end point.
-		for (Ground ground2 = curGround.nextGround; ground != null && ground2 != null; ground = ground2,ground2 = ground2.nextGround)
+		for (Ground next = curGround.nextGround; prev != null && next != null; prev = next,next = next.nextGround)
 		{
-			GameObject map = ground2.gameObject;
-			map.transform.rotation = Quaternion.Inverse(ground2.StartPoint.localRotation) * ground.EndPoint.rotation;
-			map.transform.position = ground.EndPoint.position - map.transform.rotation * ground2.StartPoint.localPosition;
+			GameObject map = next.gameObject;
+			map.transform.rotation = Quaternion.Inverse(next.StartPoint.localRotation) * prev.EndPoint.rotation;
+			map.transform.position = prev.EndPoint.position - map.transform.rotation * next.StartPoint.localPosition;
 		}
 	}
 
@@ -604,16 +604,16 @@ public class GroundManager : MonoBehaviour
     /// </summary>
     public void ChangeCurGroundByConfig(int sceneId, int mapId, bool changeCurGround = true)
     {
-        MapConfig mapContent = mapRandom.GotoNewSceneAndMap(sceneId, mapId);
-        if (mapContent != null)
+        MapConfig jumpConfig = mapRandom.GotoNewSceneAndMap(sceneId, mapId);
+        if (jumpConfig != null)
         {
             // Cleared first so Update adds nothing off a parked road during the switch.
             newMapGround = null;
             RemoveNextGround();
             if (changeCurGround)
             {
-                newMap = AssetManager.Instance.GetRoad(mapContent.sceneID, mapContent.mapID);
-                InitMapData(newMap, mapContent.obstacleID, mapContent.speeds, mapContent.speed);
+                newMap = AssetManager.Instance.GetRoad(jumpConfig.sceneID, jumpConfig.mapID);
+                InitMapData(newMap, jumpConfig.obstacleID, jumpConfig.speeds, jumpConfig.speed);
                 newMapGround = newMap.GetComponent<Ground>();
                 newMapGround.ResetRoad();
                 // The replacement road takes the place of the current road by aligning start point

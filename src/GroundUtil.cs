@@ -166,14 +166,14 @@ class GroundUtil
     /// </summary>
     public static void DrawQuad(Vector3 pos, Quaternion rot, float width, Color color)
     {
-        var a = width * 0.5f;
+        var halfWidth = width * 0.5f;
         var up = rot * Vector3.up;       
         var right = rot * Vector3.right;
          
-        var A = pos - (right - up )*a;
-        var B = pos + (right + up )*a;
-        var C = pos - (right + up )*a;
-        var D = pos + (right - up ) * a;
+        var A = pos - (right - up )*halfWidth;
+        var B = pos + (right + up )*halfWidth;
+        var C = pos - (right + up )*halfWidth;
+        var D = pos + (right - up ) * halfWidth;
         DrawQuad(A, B, D, C, color);
     }
 

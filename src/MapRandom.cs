@@ -92,14 +92,14 @@ public class MapRandom : MonoBehaviour
     /// </summary>
     public Dictionary<int, Dictionary<int, RoadInfo>> GetAllMapID()
     {
-        Dictionary<int, Dictionary<int, RoadInfo>> dic = new Dictionary<int, Dictionary<int, RoadInfo>>();
+        Dictionary<int, Dictionary<int, RoadInfo>> roadsByScene = new Dictionary<int, Dictionary<int, RoadInfo>>();
         for (int i = 0; i < mapContentArrList.Length; i++)
         {
             Dictionary<int, RoadInfo> roads;
-            if (!dic.TryGetValue(mapContentArrList[i].SceneID, out roads))
+            if (!roadsByScene.TryGetValue(mapContentArrList[i].SceneID, out roads))
             {
                 roads = new Dictionary<int, RoadInfo>();
-                dic.Add(mapContentArrList[i].SceneID, roads);
+                roadsByScene.Add(mapContentArrList[i].SceneID, roads);
             }
             foreach (MapContent content in mapContentArrList[i].mapContents)
             {
@@ -114,6 +114,6 @@ public class MapRandom : MonoBehaviour
                 info.num++;
             }
         }
-        return dic;
+        return roadsByScene;
     }
 }

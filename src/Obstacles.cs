@@ -136,14 +136,14 @@ public class Obstacles : MonoBehaviour {
 	[ContextMenu("FindObstacles")]
 	public void InitObstacleGroups(){
 		//子节点 必须在 Obstables下..
-		Transform temp = transform.FindChild("Obstacles");
-		if(temp == null){
+		Transform obstaclesRoot = transform.FindChild("Obstacles");
+		if(obstaclesRoot == null){
 			Debug.LogError("请将所有障碍方案放于 “Obstacles”下！");
 			return;
 		}
 		System.Collections.Generic.List<GameObject> obstableList = new System.Collections.Generic.List<GameObject>();
-		for(int i=0; i < temp.childCount; i++){
-			obstableList.Add(temp.GetChild(i).gameObject);
+		for(int i=0; i < obstaclesRoot.childCount; i++){
+			obstableList.Add(obstaclesRoot.GetChild(i).gameObject);
 		}
 		obstableList.Sort(new System.Comparison<GameObject>((GameObject left, GameObject right) => {
 			// Every child name has to hold "-" after a number, otherwise Substring or int.Parse

@@ -89,14 +89,14 @@ public class SpawnCreater : MonoBehaviour
             splinePoints = new Transform[splinePointsPos.Length];
             for (int i = 0; i < splinePoints.Length; i++)
             {
-                GameObject obj = new GameObject();
-                obj.name = "point_" + i;
-                obj.transform.parent = this.transform;
-                obj.transform.localPosition = splinePointsPos[i];
+                GameObject point = new GameObject();
+                point.name = "point_" + i;
+                point.transform.parent = this.transform;
+                point.transform.localPosition = splinePointsPos[i];
                 // New points face Euler(90,0,0); under TANGENT orientation their up vector sets
                 // the roll.
-                obj.transform.localRotation = Quaternion.Euler(90, 0, 0);
-                splinePoints[i] = obj.transform;
+                point.transform.localRotation = Quaternion.Euler(90, 0, 0);
+                splinePoints[i] = point.transform;
             }
 
             SetupSplineController(splinePoints);

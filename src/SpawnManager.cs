@@ -85,7 +85,7 @@ public class SpawnManager : MonoBehaviour
         if (TutorialManager.Instance.IsTutorialByPlayerPrefs)
         {
             //pc 编辑模式下 获得 TutorialRoads 数组
-            var dic = new Dictionary<int, int>();
+            var tutorialObstacleNum = new Dictionary<int, int>();
             var tutorialRoads = AssetManager.Instance.TutorialRoads;
 
             for (int i = 0; i < tutorialRoads.Length; i++)
@@ -104,23 +104,23 @@ public class SpawnManager : MonoBehaviour
                 {
                     var id = o.obstacleID;
                     // This counts how often each obstacle ID appears across all tutorial roads.
-                    if (dic.ContainsKey(id))
+                    if (tutorialObstacleNum.ContainsKey(id))
                     {
-                        dic[id]++;
+                        tutorialObstacleNum[id]++;
                     }
-                    else dic.Add(id, 1);
+                    else tutorialObstacleNum.Add(id, 1);
                 }
             }
 
-            foreach (var id in dic.Keys)
+            foreach (var id in tutorialObstacleNum.Keys)
             {
                 // Obstacle IDs are 1-based, so ID n maps to loadCount[n - 1]. The tutorial count
                 // only raises the normal count and never lowers it. For example, a normal count of
                 // 2 and 3 uses in the tutorial roads gives 3.
-                if (loadCount[id - 1] < dic[id])
+                if (loadCount[id - 1] < tutorialObstacleNum[id])
                 {
-                    loadCount[id - 1] = dic[id];
-                    Debug.Log("新手引导部分 Obstacle ID : " + id + " Num : " + dic[id]);
+                    loadCount[id - 1] = tutorialObstacleNum[id];
+                    Debug.Log("新手引导部分 Obstacle ID : " + id + " Num : " + tutorialObstacleNum[id]);
                 }
             }
         }

@@ -43,12 +43,12 @@ public class SpawnSplineInterpolator
     }
 
     /// <summary>
-    /// With rotations the rotation at a time turns from one point's rotation to the next; without,
+    /// With isRot the rotation at a time turns from one point's rotation to the next; without,
     /// it faces along the curve.
     /// </summary>
-    public void StartInterpolation(bool rotations, SpawnWrapMode mode)
+    public void StartInterpolation(bool isRot, SpawnWrapMode mode)
     {
-        nodeRotations = rotations;
+        nodeRotations = isRot;
     }
 
     public Vector3 GetHermiteAtTime(float timeParam)

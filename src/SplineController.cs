@@ -14,12 +14,12 @@ public class SplineController : MonoBehaviour
     /// <summary>
     /// Lays the curve through the points as they stand; with autoClose it joins back to the first.
     /// </summary>
-    public void Setup(bool rotations, bool autoClose)
+    public void Setup(bool isRot, bool autoClose)
     {
         spline.Duration = Duration;
         spline.AutoClose = autoClose;
         spline.SetupSplineController(points);
-        spline.Setup(rotations, new SpawnSplineInterpolator());
+        spline.Setup(isRot, new SpawnSplineInterpolator());
     }
 
     public Vector3 getPointAtTime(float time)
