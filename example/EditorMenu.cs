@@ -79,7 +79,7 @@ public static class EditorMenu
         MonsterDropManager drops = new GameObject("MonsterDropManager").AddComponent<MonsterDropManager>();
         int loaded = drops.MonsterDropItemConfigList.Count;
         drops.CreateMonsterDropConfigFile();
-        MonsterDropItemConfig drop = drops.GetDropItemId(1, 1);
+        MonsterDropItemConfig drop = drops.GetDropItemConfig(1, 1);
         Print("MonsterDropManager.CreateMonsterDropConfigFile: the loaded copy held " + loaded + " entries; the file now holds "
             + File.ReadAllLines(path).Length + " lines, re-read: monster " + drop.MonsterId + " drops item " + drop.ItemId + " x" + drop.Nums);
         File.WriteAllText(path, shipped);

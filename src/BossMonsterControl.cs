@@ -168,7 +168,7 @@ public class BossMonsterControl : MonoBehaviour {
 	/// </summary>
 	private void MakeDropInfo(int looptimes)
 	{
-		mDropItemCfg = MonsterDropManager.instance.GetDropItemId(monsterID,looptimes);
+		mDropItemCfg = MonsterDropManager.instance.GetDropItemConfig(monsterID,looptimes);
 		// Drops of item 1502 go through the cap in AdjustModelDrop, which may swap them for 5 of
 		// item 2 or return null.
 		if(mDropItemCfg!=null && mDropItemCfg.ItemId==1502){
@@ -488,11 +488,11 @@ public class BossMonsterControl : MonoBehaviour {
 	}
 	
 	private bool IsPlayerInArea(float dis) {
-		bool b = PlayerControl.Instance.character.isRunBack;
-		float f = (monsterTrans.position - targetTrans.position).sqrMagnitude;
-		float f2 = dis*dis;
-		if (( b && f > f2) ||
-			(!b && f < f2)) {
+		bool isRunBack = PlayerControl.Instance.character.isRunBack;
+		float distance = (monsterTrans.position - targetTrans.position).sqrMagnitude;
+		float areaDis = dis*dis;
+		if (( isRunBack && distance > areaDis) ||
+			(!isRunBack && distance < areaDis)) {
 			return true;	
 		} else {
 			return false;	

@@ -518,7 +518,7 @@ public class BulletEmitter : MonoBehaviour {
 			// When batteries run out, the purchase prompt opens and the delayed-fire state is
 			// cleared, so fire stops instead of retrying every frame.
 			LTUIInterface.instance.BuyMonsterModelCoin();						
-			delaytime = 0;
+			delayTimer = 0;
 			isKeyPress = false;
 			return false;
 		}
@@ -536,11 +536,11 @@ public class BulletEmitter : MonoBehaviour {
 
 	void UpdateHorizonDirect()
 	{
-		if(Input.GetMouseButton(0) || delaytime > 0)
+		if(Input.GetMouseButton(0) || delayTimer > 0)
 		{
 			// Once the button is held with no release delay still running, the live mouse position
 			// is followed.
-			if(delaytime==0)
+			if(delayTimer==0)
 			{
 				isKeyPress = true;
 			}
@@ -555,16 +555,16 @@ public class BulletEmitter : MonoBehaviour {
 				if(Input.GetMouseButton(0))
 				{
 					isKeyPress = true;
-					delaytime = 0;
+					delayTimer = 0;
 				}
 				else
 				{
 					// During the DelayTime window after release, firing continues at the last
 					// pressed position.
 					crossPosition = delayPressPos;
-					delaytime  -= Time.deltaTime;
-					if(delaytime < 0)
-						delaytime = 0;
+					delayTimer  -= Time.deltaTime;
+					if(delayTimer < 0)
+						delayTimer = 0;
 				}
 			}
 			
@@ -649,7 +649,7 @@ public class BulletEmitter : MonoBehaviour {
 			if(isKeyPress)
 			{
 				isKeyPress = false;
-				delaytime = DelayTime;
+				delayTimer = DelayTime;
 			}
 			else
 			{
@@ -671,7 +671,7 @@ public class BulletEmitter : MonoBehaviour {
 	
 	bool isKeyPress = false;
 	
-	float delaytime = 0f;
+	float delayTimer = 0f;
 	
 	void UpdateFirePoint()
 	{

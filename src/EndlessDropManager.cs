@@ -69,7 +69,7 @@ public class EndlessDropManager : MonoBehaviour {
         }
 
         // Fraction of the window elapsed. For example, a 60–120 s window at 90 s gives 0.5.
-        float _per = (Time.timeSinceLevelLoad - curDropConfig.startTime) / (curDropConfig.endTime - curDropConfig.startTime);
+        float timePer = (Time.timeSinceLevelLoad - curDropConfig.startTime) / (curDropConfig.endTime - curDropConfig.startTime);
         // Items roll in array order, and the first success returns. At most one drop per call, and
         // earlier items roll first.
         for (int i = 0; i < curDropConfig.dropItemConfigs.Length; i++)
@@ -84,7 +84,7 @@ public class EndlessDropManager : MonoBehaviour {
             if (nowGet < config.minCount)
             {
                 per = lowCountPer;
-                if (_per > 0.5f)
+                if (timePer > 0.5f)
                 {
                     per = overTimePer;
                 }

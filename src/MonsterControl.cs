@@ -174,7 +174,7 @@ public class MonsterControl : MonoBehaviour {
 
     void MakeDropInfo(int looptimes)
     {
-        mDropItemCfg = MonsterDropManager.instance.GetDropItemId(monsterID, looptimes);
+        mDropItemCfg = MonsterDropManager.instance.GetDropItemConfig(monsterID, looptimes);
         // Item 1502 first goes through the cap in AdjustModelDrop, which may swap it for five of
         // item 2 or return null for other model types.
         if (mDropItemCfg != null && mDropItemCfg.ItemId == 1502)

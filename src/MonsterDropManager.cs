@@ -106,7 +106,7 @@ public class MonsterDropManager : MonoBehaviour {
     /// [0,1) the first entry and [1,4) the second. A monster id with no entries makes the
     /// dictionary lookup throw.
     /// </summary>
-    public MonsterDropItemConfig GetDropItemId(int monsterid, int looptimes)
+    public MonsterDropItemConfig GetDropItemConfig(int monsterid, int looptimes)
     {
         int totalWeight = 0;
 

@@ -31,9 +31,9 @@ public class OnAnimationEnd : MonoBehaviour {
 		
 		if(!isCreate && anim[animClip.name].normalizedTime > createTime){
 			isCreate = true;
-			GameObject tmp = (GameObject)Instantiate(particle, particleTr.position, particleTr.rotation);
+			GameObject particleInstance = (GameObject)Instantiate(particle, particleTr.position, particleTr.rotation);
 			if(isFollow){
-				tmp.transform.parent = particleTr;
+				particleInstance.transform.parent = particleTr;
 			}
 		}
 	}

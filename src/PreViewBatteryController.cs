@@ -15,7 +15,7 @@ public class PreViewBatteryController : MonoBehaviour
 	Vector3 crossPosition;
 	Vector3 shipPosInScreen;
 	Quaternion rotation;
-	Vector3 tempQ;
+	Vector3 shipToCross;
 	
 	void Awake()
 	{
@@ -44,8 +44,8 @@ public class PreViewBatteryController : MonoBehaviour
 		heromodel.transform.localPosition = Vector3.zero;
 		heromodel.transform.localScale = Vector3.one;
 		heromodel.transform.localRotation = Quaternion.identity;
-		UIAnimatorControl animator = heromodel.AddComponent<UIAnimatorControl>();
-		animator.animator.SetTrigger("AttackOnDriver");
+		UIAnimatorControl animatorControl = heromodel.AddComponent<UIAnimatorControl>();
+		animatorControl.animator.SetTrigger("AttackOnDriver");
 	}
 	
 	// Update is called once per frame
@@ -60,10 +60,10 @@ public class PreViewBatteryController : MonoBehaviour
 			if(crossPosition.y<=shipPosInScreen.y)
 				return;
 				
-			tempQ = crossPosition-shipPosInScreen;
+			shipToCross = crossPosition-shipPosInScreen;
 			// Atan2(x, y) measures the angle from screen-up, e.g. a touch straight to the right
 			// gives 90 degrees of yaw.
-			bulletEmitter.gameObject.transform.localEulerAngles = new Vector3(0f,Mathf.Atan2(tempQ.x,tempQ.y)*Mathf.Rad2Deg,0);
+			bulletEmitter.gameObject.transform.localEulerAngles = new Vector3(0f,Mathf.Atan2(shipToCross.x,shipToCross.y)*Mathf.Rad2Deg,0);
 		}
 	}
 }

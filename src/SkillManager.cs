@@ -262,9 +262,9 @@ public class SkillManager : MonoBehaviour
         // skilling flags.
         Master.SetState(GameState.Pause);
 
-        int indexChar = GameDataManager.getCurrentPetIndex();
+        int indexPet = GameDataManager.getCurrentPetIndex();
 
-        GameObject skillCGObj = (GameObject)GameObject.Instantiate(Pet_skillCGPrefabs[indexChar]);
+        GameObject skillCGObj = (GameObject)GameObject.Instantiate(Pet_skillCGPrefabs[indexPet]);
         skillCGObj.GetComponent<PetSkillCGCtrl>().Play(new LevelCGCtrl.OnLevelCGEnd(OnSkillCGEnd));
     }
 

@@ -248,10 +248,10 @@ public class EditorTests : TestScene
         {
             FileUtil.writeConfigToFile("MonsterDropItemConfigList", new List<MonsterDropItemConfig> { new MonsterDropItemConfig { MonsterId = 4, ItemId = 9 } }, false);
             MonsterDropManager drops = new GameObject("Drops").AddComponent<MonsterDropManager>();
-            Assert.Equal(9, drops.GetDropItemId(4, 1).ItemId);
+            Assert.Equal(9, drops.GetDropItemConfig(4, 1).ItemId);
             drops.CreateMonsterDropConfigFile();
-            Assert.Equal(1, drops.GetDropItemId(1, 1).ItemId);
-            Assert.Throws<KeyNotFoundException>(() => drops.GetDropItemId(4, 1));
+            Assert.Equal(1, drops.GetDropItemConfig(1, 1).ItemId);
+            Assert.Throws<KeyNotFoundException>(() => drops.GetDropItemConfig(4, 1));
         }
         finally
         {

@@ -332,16 +332,16 @@ public class MonsterTests : TestScene
         int paid = 0;
         for (int i = 0; i < 400; i++)
         {
-            if (drops.GetDropItemId(1, 0).ItemId == 1502)
+            if (drops.GetDropItemConfig(1, 0).ItemId == 1502)
                 paid++;
-            Assert.Equal(2, drops.GetDropItemId(2, 0).ItemId);
+            Assert.Equal(2, drops.GetDropItemConfig(2, 0).ItemId);
         }
         Assert.InRange(paid, 75, 125);
         bool unlocked = false;
         for (int i = 0; i < 40; i++)
-            unlocked |= drops.GetDropItemId(2, 1).ItemId == 1502;
+            unlocked |= drops.GetDropItemConfig(2, 1).ItemId == 1502;
         Assert.True(unlocked);
-        Assert.Throws<KeyNotFoundException>(() => drops.GetDropItemId(9, 0));
+        Assert.Throws<KeyNotFoundException>(() => drops.GetDropItemConfig(9, 0));
     }
 
     /// <summary>
