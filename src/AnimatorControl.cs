@@ -29,7 +29,7 @@ public class AnimatorControl : MonoBehaviour
         var animators = GetComponentsInChildren<Animator>();
         if (animators != null)
         {
-            // With two or more Animators the second is used; the first is presumably an outer rig.
+            // With two or more Animators the second is used.
             if (animators.Length >= 2)
             {
                 animator = animators[1];

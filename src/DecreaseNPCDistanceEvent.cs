@@ -3,10 +3,10 @@ using UnityEngine;
 /// 追逐中 NPC距离玩家的距离减少事件
 /// </summary>
 public class DecreaseNPCDistanceEvent : GameEvent {
-	/// <summary>
-	/// descreaseDis is the amount the chasing NPC gains on the player.
-	/// </summary>
 	public const string Name = "DECREASE_NPC_DISTANCE_EVT";
+	/// <summary>
+	/// The amount the chasing NPC gains on the player.
+	/// </summary>
 	public float descreaseDis;
 	public DecreaseNPCDistanceEvent (float descreaseDis) : base (Name)
 	{

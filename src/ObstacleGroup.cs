@@ -315,7 +315,7 @@ public class ObstacleGroup : MonoBehaviour
 	}
 	
 	private IEnumerator PutbackObstaclesCoroutine(){
-		// Every obstacle the plan showed goes back to the pool, a single one too.
+		// Every obstacle the plan showed goes back to the pool.
 		if(obstacleObjs != null && obstacleObjs.Length > 0){
 			for(int i = obstacleObjs.Length - 1; i >=0 ; i--){
 				if(obstacleObjs[i] != null){

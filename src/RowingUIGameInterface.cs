@@ -106,7 +106,7 @@ public class RowingUIGameInterface : UIInterface
 		// Props are refused during the tutorial; duration is written only when the prop is used.
 		if(Master.IsGameRun && !TutorialManager.Instance.IsTutorialByPlayerPrefs)
 		{
-			// The 10 passed here is the fixed level or duration argument used for every prop.
+			// The 10 passed here is the fixed duration used for every prop.
 			duration=SkillManager.Instance.UseProp(propType,10);
 			return true;
 		}

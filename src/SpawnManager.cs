@@ -149,8 +149,8 @@ public class SpawnManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// spawnID is 1-based. A value of 0 or less throws inside the try and returns null, as does
-	/// SpawnType 怪物's neighbour types not listed here.
+	/// spawnID is 1-based. A value of 0 or less throws inside the try and returns null, and so
+	/// does a type not listed here.
 	/// </summary>
 	public GameObject GetSpawnObject(SpawnType type, int spawnID)
     {

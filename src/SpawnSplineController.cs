@@ -92,7 +92,7 @@ public class SpawnSplineController
         // points and 10 give 2.5 open and 2 closed.
         float nodeDuration = AutoClose ? Duration / trans.Length : Duration / (trans.Length - 1);
 
-        // Iterate through the supplied node checking for matching events.
+        // Iterate through the supplied nodes.
         int i = 0;
         for (; i < trans.Length; i++)
         {
