@@ -217,9 +217,9 @@ public static partial class SceneBuilder
         if (boss != null && boss.monsterTrans.gameObject.activeInHierarchy && Master.IsGameRun && frame % 45 == 0)
         {
             ((RowingUIGameInterface)LTUIInterface.instance.gameInterface).UseMissile(Camera.main.WorldToScreenPoint(boss.monsterTrans.position + Vector3.up * 2));
-            System.Collections.Generic.List<GameObject> down;
-            SpawnManager.Instance.objectDicPool.TryGetValue("Boss4", out down);
-            Console.WriteLine("[host] UI UseMissile on the boss: hits " + HostMonsterTally.hits + ", bosses back in the pool " + (down != null ? down.Count : 0));
+            System.Collections.Generic.List<GameObject> pooledBosses;
+            SpawnManager.Instance.objectDicPool.TryGetValue("Boss4", out pooledBosses);
+            Console.WriteLine("[host] UI UseMissile on the boss: hits " + HostMonsterTally.hits + ", bosses back in the pool " + (pooledBosses != null ? pooledBosses.Count : 0));
         }
     }
 

@@ -44,12 +44,12 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
-    /// A horizontal-turning hero turret on obj: guns Gun1/Gun2 with FirePoint1..5 (one per level),
-    /// bullets Bullet1..5 (damage = level) at 4 + level shots a second per gun.
+    /// A horizontal-turning hero turret on shipObj: guns Gun1/Gun2 with FirePoint1..5 (one per level),
+    /// bullets Bullet1..5 (damage = level) at 3 + level shots a second per gun.
     /// </summary>
-    static BulletEmitter MakeTurret(GameObject obj, bool isPreView)
+    static BulletEmitter MakeTurret(GameObject shipObj, bool isPreView)
     {
-        BulletEmitter emitter = obj.AddComponent<BulletEmitter>();
+        BulletEmitter emitter = shipObj.AddComponent<BulletEmitter>();
         emitter.type = BulletEmitterType.水平旋转弹幕;
         emitter.isHero = true;
         emitter.isMain = true;
@@ -64,7 +64,7 @@ public static partial class SceneBuilder
         }
         for (int g = 0; g < 2; g++)
         {
-            GameObject gun = Child(obj, "Gun" + (g + 1));
+            GameObject gun = Child(shipObj, "Gun" + (g + 1));
             gun.transform.localPosition = new Vector3(g == 0 ? -1 : 1, 1.5f, 1);
             BulletEmitterConfig config = new BulletEmitterConfig();
             config.Allocate();

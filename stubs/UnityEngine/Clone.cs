@@ -102,9 +102,9 @@ namespace UnityEngine
             }
             if (t.IsPrimitive || t.IsEnum || t.Assembly == typeof(Object).Assembly) return v;  // plain values, engine structs
             if (depth >= MaxDepth) return null;
-            object obj = t.IsValueType ? Activator.CreateInstance(t) : New(t);
-            CopyFields(v, obj, depth + 1);
-            return obj;
+            object clone = t.IsValueType ? Activator.CreateInstance(t) : New(t);
+            CopyFields(v, clone, depth + 1);
+            return clone;
         }
 
         static object New(Type t)

@@ -71,15 +71,12 @@ namespace UnityEngine
             if (inFrame) throw new InvalidOperationException("Engine.Reset called from inside a frame.");
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.tf.parentTf == null && g.IsLive) DestroyNow(g, false);
-            while (objects.Count > 0)
+            foreach (GameObject g in objects.ToArray())
             {
-                foreach (GameObject g in objects.ToArray())
-                {
-                    g.destroyed = true;
-                    foreach (Component c in g.components) c.destroyed = true;
-                }
-                objects.Clear();
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
             }
+            objects.Clear();
             pendingDestroys.Clear();
             Scheduler.Clear();
             Physics.ClearPairs();

@@ -184,12 +184,12 @@ public class EditorTests : TestScene
         Near(pos[2], spline.getPoint(2 / 3f));
         Near(pos[0], spline.getPoint(1));
 
-        ISRSpline road = SRSplineFactory.Instance.GetInstance(SRSplineType.CatmullRom);
+        ISRSpline catmullRom = SRSplineFactory.Instance.GetInstance(SRSplineType.CatmullRom);
         points[1].position = new Vector3(0, 0, 10);
         points[2].position = new Vector3(0, 0, 20);
-        road.UpdatePoints(points);
-        Assert.InRange(road.TotalLength(), 19.99f, 20.01f);
-        road.GetPointAtDistance(5, out Vector3 at, out Quaternion facing);
+        catmullRom.UpdatePoints(points);
+        Assert.InRange(catmullRom.TotalLength(), 19.99f, 20.01f);
+        catmullRom.GetPointAtDistance(5, out Vector3 at, out _);
         Assert.InRange(at.z, 4.95f, 5.05f);
     }
 

@@ -79,8 +79,7 @@ public class ObstacleTests : TestScene
     [Fact]
     public void ShowRateDecidesEachObstacleAndTheHideCursorPassesASkippedOne()
     {
-        GameObject road;
-        ObstacleGroup group = StartOnFirstRoad(out road);
+        ObstacleGroup group = StartOnFirstRoad(out _);
         group.obstacleInfoList[0].showRate = 0;
         StepUntil(() => Shown(group, "Spinner") != null, 150);
         Assert.Null(Shown(group, "Rock"));
@@ -94,8 +93,7 @@ public class ObstacleTests : TestScene
     [Fact]
     public void ThePlanIsSortedByDistanceFromTheRoadStartBothWays()
     {
-        GameObject road;
-        ObstacleGroup group = StartOnFirstRoad(out road);
+        ObstacleGroup group = StartOnFirstRoad(out _);
         System.Array.Reverse(group.obstacleInfoList);
         group.ShowObstacles();
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, System.Array.ConvertAll(group.obstacleInfoList, i => i.obstacleID));
@@ -109,8 +107,7 @@ public class ObstacleTests : TestScene
     [Fact]
     public void EachMoveTypeFollowsItsPathAndTheTwoPointMoverWaitsForThePlayer()
     {
-        GameObject road;
-        ObstacleGroup group = StartOnFirstRoad(out road);
+        ObstacleGroup group = StartOnFirstRoad(out _);
         StepUntil(() => Shown(group, "Spinner") != null, 150);
         Transform slider = Shown(group, "Slider"), balloon = Shown(group, "Balloon");
         Transform roller = Shown(group, "Roller"), spinner = Shown(group, "Spinner");
@@ -146,8 +143,7 @@ public class ObstacleTests : TestScene
     [Fact]
     public void TheEditorCopyOfAMoverGivesAnotherMoverItsOwnSettingsAndType()
     {
-        GameObject road;
-        ObstacleGroup group = StartOnFirstRoad(out road);
+        ObstacleGroup group = StartOnFirstRoad(out _);
         StepUntil(() => Shown(group, "Spinner") != null, 150);
         ObstacleMoveComponent source = SpawnManager.Instance.prefabs[1].GetComponent<ObstacleMoveComponent>();
         source.moveObstacleAttribute.pointB = new Vector3(0, 0, 6);
@@ -168,8 +164,7 @@ public class ObstacleTests : TestScene
     [Fact]
     public void ThePlayerGetsEachPropOnceAndItsEffectRunsFlyerLeadsOntoTheGoldRoadForItsDuration()
     {
-        GameObject road;
-        ObstacleGroup group = StartOnFirstRoad(out road);
+        ObstacleGroup group = StartOnFirstRoad(out _);
         int got = 0;
         GameEventDispatcher.addEventListener(CharacterGetPropEvent.Name, (s, e) => got++);
         StepUntil(() => DynamicData.UsePropTime == 1, 300);
@@ -277,8 +272,7 @@ public class ObstacleTests : TestScene
     [Fact]
     public void CleaningLaunchesTheItemThatSwitchesOffTheObstaclesAheadWithAwardSoundAndMonsterCount()
     {
-        GameObject road;
-        ObstacleGroup group = StartOnFirstRoad(out road);
+        ObstacleGroup group = StartOnFirstRoad(out _);
         List<string> events = new List<string>();
         GameEventDispatcher.addEventListener(CharacterCleanObstacleEvent.Name, (s, e) => events.Add("clean"));
         GameEventDispatcher.addEventListener("MONSTER_DIE_EVENT", (s, e) => events.Add("monster"));

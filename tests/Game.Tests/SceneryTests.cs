@@ -81,8 +81,7 @@ public class SceneryTests : TestScene
     [Fact]
     public void AnimationByDistanceWaitsForThePlayer()
     {
-        GroundManager groundManager;
-        SceneBuilder.BuildEditor(out groundManager);
+        SceneBuilder.BuildEditor(out _);
         GameObject statue = Placed("Statue");
         AnimationByDistance byDistance = statue.AddComponent<AnimationByDistance>();
         byDistance.animClip = Clip(statue, "wave", 1f);

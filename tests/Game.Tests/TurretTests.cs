@@ -176,7 +176,7 @@ public class TurretTests : TestScene
     public void HeroBulletsFanOutByTwoDegreesInTurn()
     {
         GameObject[] bullets = new GameObject[4];
-        BulletEmitter emitter = Ride(e =>
+        Ride(e =>
         {
             e.emitterConfigs = new BulletEmitterConfig[] { e.emitterConfigs[0] };
             for (int i = 0; i < 4; i++)
@@ -214,7 +214,7 @@ public class TurretTests : TestScene
     [Fact]
     public void ALockedTurretHoldsFireUntilShootingIsAllowedAgain()
     {
-        BulletEmitter emitter = Ride();
+        Ride();
         UI.SetFortShoot(false);
         Hold(20, SceneBuilder.targetA.transform);
         Assert.Equal(0, Shots);
@@ -226,7 +226,7 @@ public class TurretTests : TestScene
     [Fact]
     public void FreeDirectionShotsHitScanWithTheConfigOrThePlayersDamage()
     {
-        BulletEmitter emitter = Ride(e =>
+        Ride(e =>
         {
             e.type = BulletEmitterType.自由方向弹幕;
             e.exploreEffect = Engine.MakePrefab(new GameObject("Explode"));
