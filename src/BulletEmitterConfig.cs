@@ -87,14 +87,8 @@ public class BulletEmitterConfig {
 		if(curLevel < MaxLevel)
 		{
 			curLevel++;
-			for(int i=0;i<firePoints.Length;i++)
-			{
-				if(firePoints[i] != null)
-					firePoints[i].gameObject.SetActive(false);
-			}
-			if(firePoint!=null)
-				firePoint.gameObject.SetActive(true);
-			// The new level's animator speed and bullet damage, as Init sets them.
+			// Init shows the new level's fire point alone and sets its animator speed and bullet
+			// damage.
 			Init(curLevel);
 		}
 	}
@@ -107,13 +101,6 @@ public class BulletEmitterConfig {
 		// Clamps to at least the current level, so this can never lower the level.
 		level = Mathf.Clamp(level, curLevel,MaxLevel);
 		curLevel = level;
-		for(int i=0;i<firePoints.Length;i++)
-		{
-			if(firePoints[i] != null)
-				firePoints[i].gameObject.SetActive(false);
-		}
-		if(firePoint!=null)
-			firePoint.gameObject.SetActive(true);
 		Init(curLevel);
 	}
 	
